@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -9,12 +10,18 @@ using UnityEngine;
 public static class Levels
 {
 	public const int SPLASH = 0;
+	public const int MAIN_MENU = 1;
+	public const int GAME = 2;
+	public const int GAME_OVER = 3;
 	public const int ARROW_KEY_PIECE = 4;
 	public const int POWERUPS_BUTTON = 5;
 
 	public static void register()
 	{
 		Engine.registerLevel(SPLASH, "splash", buildSplash);
+		Engine.registerLevel(MAIN_MENU, "mainMenu", buildMainMenu);
+		Engine.registerLevel(GAME, "game", buildGame);
+		Engine.registerLevel(GAME_OVER, "gameOver", buildGameOver);
 		Engine.registerLevel(ARROW_KEY_PIECE, "arrowKeyPiece", buildArrowKeyPiece);
 		Engine.registerLevel(POWERUPS_BUTTON, "powerupsButton", buildPowerupsButton);
 	}
@@ -25,6 +32,50 @@ public static class Levels
 		splash.imageToDisplay2 = Resources.Load<Texture>("splashImage");
 		splash.timeToDisplayImage = 1.5f;
 		splash.nextLevelToLoad = 1;
+	}
+
+	/// <summary>
+	/// The menu buttons that share MainMenuSettingsScript are told apart by its buttonName.
+	/// </summary>
+	private static void buildMainMenu()
+	{
+		GUISceneScript menu = GameObject.Find("guiScene").AddComponent<GUISceneScript>();
+		menu.scene = "game";
+		string[] buttons = {
+			"buttonSettings", "settings", "backButton", "backButton", "buttonResetGame", "resetGame",
+			"buttonSoundOn", "soundOn", "buttonSoundOff", "soundOff", "buttonFacebookLogin", "facebookLogin",
+			"buttonFacebookLogout", "facebookLogout", "buttonCredits", "plusCredits", "buttonContinue", "continueButton",
+			"credButton1", "credButton1", "credButton2", "credButton2", "credButton3", "credButton3", "credButton4", "credButton4",
+		};
+		for (int i = 0; i < buttons.Length; i += 2) {
+			GameObject.Find(buttons[i]).AddComponent<MainMenuSettingsScript>().buttonName = buttons[i + 1];
+		}
+	}
+
+	/// <summary>
+	/// The online highscores go to the score server that SCORE_SERVER_URL names, by default the
+	/// score server stand-in on this machine, never to the address written in HSController.
+	/// </summary>
+	private static void buildGame()
+	{
+		HSController highscores = GameObject.Find("hsController").AddComponent<HSController>();
+		string server = Environment.GetEnvironmentVariable("SCORE_SERVER_URL");
+		server = string.IsNullOrEmpty(server) ? "http://127.0.0.1:8765/" : server.TrimEnd('/') + "/";
+		highscores.addScoreURL = server + "addscore.php?";
+		highscores.highscoreURL = server + "display.php";
+
+		StartEmptyScript game = GameObject.Find("startEmpty").AddComponent<StartEmptyScript>();
+		game.HSControllerScriptGameObject = highscores.gameObject;
+		game.GUITouchScrollScript = GameObject.Find("guiTouchScroll").AddComponent<GUITouchScroll>();
+	}
+
+	private static void buildGameOver()
+	{
+		GameoverScript gameOver = GameObject.Find("gameOver").AddComponent<GameoverScript>();
+		gameOver.restartGameTexture = Resources.Load<Texture>("restartGame");
+		gameOver.restartGamePressenTexture = Resources.Load<Texture>("restartGamePressed");
+		gameOver.quitButtonTexture = Resources.Load<Texture>("quitButton");
+		gameOver.quitButtonPressedTexture = Resources.Load<Texture>("quitButtonPressed");
 	}
 
 	private static void buildArrowKeyPiece()

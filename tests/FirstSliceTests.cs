@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +13,7 @@ public class SplashTests : GameTest
 		seconds(2.9f);
 		Assert.Contains("splashImage", Engine.getDrawings());
 		seconds(0.3f);
-		Assert.Empty(Engine.getDrawings());
+		Assert.Equal("mainMenu", Engine.getLoadedLevel());
 	}
 }
 
@@ -73,15 +71,7 @@ public class PowerupsButtonTests : GameTest
 	public void aClickAsksForTheGameOverLevel()
 	{
 		load(Levels.POWERUPS_BUTTON);
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		try {
-			click("powerupsButton");
-		}
-		finally {
-			Console.SetOut(console);
-		}
-		Assert.Contains("level 3 is not registered", output.ToString());
+		click("powerupsButton");
+		Assert.Equal("gameOver", Engine.getLoadedLevel());
 	}
 }

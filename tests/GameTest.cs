@@ -8,9 +8,10 @@ using Xunit;
 
 /// <summary>
 /// Each test starts the player afresh, with empty player preferences in a folder of its own, and
-/// builds its levels as the start program does. Frames run at 60 a second of game time.
+/// builds its levels as the start program does. Frames run at 60 a second of game time. No
+/// script may have thrown by the end of a test.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
 	protected const float FRAME = 1.0f / 60.0f;
 
@@ -20,6 +21,11 @@ public abstract class GameTest
 		Engine.reset();
 		PlayerPrefs.DeleteAll();
 		Levels.register();
+	}
+
+	public void Dispose()
+	{
+		Assert.Empty(Engine.getErrors());
 	}
 
 	protected void load(int level)
