@@ -16,8 +16,25 @@ public static class Levels
 	public const int ARROW_KEY_PIECE = 4;
 	public const int POWERUPS_BUTTON = 5;
 
+	/// <summary>
+	/// The particle-effect prefabs that ClusterBlockScript.showParticleEffect instantiates; each
+	/// carries RepairMemory, which removes the effect once it has played.
+	/// </summary>
+	private static readonly string[] PARTICLE_EFFECTS = {
+		"ParticleHolder", "BlackHoleParticle", "BlackHoleIconExplosion", "SupernovaParticle",
+		"SupernovaExplosion", "GalaxyCreate", "GalaxyCreateRainbow", "ParticleClusterCollide",
+	};
+
+	private static bool sPrefabsFilled;
+
 	public static void register()
 	{
+		if (!sPrefabsFilled) {
+			sPrefabsFilled = true;
+			foreach (string effect in PARTICLE_EFFECTS) {
+				((GameObject)Resources.Load(effect)).AddComponent<RepairMemory>();
+			}
+		}
 		Engine.registerLevel(SPLASH, "splash", buildSplash);
 		Engine.registerLevel(MAIN_MENU, "mainMenu", buildMainMenu);
 		Engine.registerLevel(GAME, "game", buildGame);

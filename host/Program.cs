@@ -191,33 +191,46 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Every active object with its position, sprite and text, then what the last GUI pass drew.
+	/// Every active object with its position, turn, sprite and text, children under their parent,
+	/// then what the last GUI pass drew.
 	/// </summary>
 	private static string show()
 	{
 		List<string> lines = new List<string> { "level " + Engine.getLoadedLevel() + ", time " + format(Time.time) };
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>()) {
-			string line = "  " + go.name + " at " + go.transform.position;
-			if (go.transform.rotation.eulerAngles.z != 0.0f) {
-				line += ", turned " + go.transform.rotation.eulerAngles.z + "°";
+			if (go.transform.parent == null) {
+				describe(go, "  ", lines);
 			}
-			foreach (Component component in Engine.getComponents(go)) {
-				if (component is SpriteRenderer && ((SpriteRenderer)component).sprite != null) {
-					line += ", sprite " + ((SpriteRenderer)component).sprite.name;
-				}
-				else if (component is TextMesh) {
-					line += ", text \"" + ((TextMesh)component).text + "\"";
-				}
-				else if (component is GUIText) {
-					line += ", text \"" + ((GUIText)component).text + "\"";
-				}
-			}
-			lines.Add(line);
 		}
 		foreach (string drawing in Engine.getDrawings()) {
 			lines.Add("  GUI texture " + drawing);
 		}
 		return string.Join(Environment.NewLine, lines);
+	}
+
+	private static void describe(GameObject go, string indent, List<string> lines)
+	{
+		string line = indent + go.name + " at " + go.transform.position;
+		if (go.transform.rotation.eulerAngles.z != 0.0f) {
+			line += ", turned " + go.transform.rotation.eulerAngles.z + "°";
+		}
+		foreach (Component component in Engine.getComponents(go)) {
+			if (component is SpriteRenderer && ((SpriteRenderer)component).sprite != null) {
+				line += ", sprite " + ((SpriteRenderer)component).sprite.name;
+			}
+			else if (component is TextMesh) {
+				line += ", text \"" + ((TextMesh)component).text + "\"";
+			}
+			else if (component is GUIText) {
+				line += ", text \"" + ((GUIText)component).text + "\"";
+			}
+		}
+		lines.Add(line);
+		for (int i = 0; i < go.transform.childCount; i++) {
+			if (go.transform.GetChild(i).gameObject.activeInHierarchy) {
+				describe(go.transform.GetChild(i).gameObject, indent + "  ", lines);
+			}
+		}
 	}
 
 	private static float number(string text)

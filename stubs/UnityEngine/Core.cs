@@ -287,7 +287,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Positions add up along the parents; a parent's rotation and scale do not move its children.
+	/// A child's position turns with its parent's turn about z; a parent's scale does not move it.
 	/// </summary>
 	public sealed class Transform : Component
 	{
@@ -305,8 +305,14 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get { return mParent == null ? mLocalPosition : mParent.position + mLocalPosition; }
-			set { mLocalPosition = mParent == null ? value : value - mParent.position; }
+			get { return mParent == null ? mLocalPosition : mParent.position + turn(mLocalPosition, mParent.rotation.eulerAngles.z); }
+			set { mLocalPosition = mParent == null ? value : turn(value - mParent.position, -mParent.rotation.eulerAngles.z); }
+		}
+
+		private static Vector3 turn(Vector3 offset, float degrees)
+		{
+			double radians = degrees * Math.PI / 180.0;
+			return new Vector3((float)(offset.x * Math.Cos(radians) - offset.y * Math.Sin(radians)), (float)(offset.x * Math.Sin(radians) + offset.y * Math.Cos(radians)), offset.z);
 		}
 
 		public Quaternion localRotation
