@@ -133,6 +133,7 @@ public static class Program
 					Application.LoadLevel(words[1]);
 				}
 				frame();
+				frame();
 				return "level now " + Engine.getLoadedLevel();
 			case "show":
 				return show();
@@ -215,7 +216,7 @@ public static class Program
 			line += ", turned " + go.transform.rotation.eulerAngles.z + "°";
 		}
 		foreach (Component component in Engine.getComponents(go)) {
-			if (component is SpriteRenderer && ((SpriteRenderer)component).sprite != null) {
+			if (component is SpriteRenderer && ((SpriteRenderer)component).sprite != null && ((SpriteRenderer)component).sprite.name != string.Empty) {
 				line += ", sprite " + ((SpriteRenderer)component).sprite.name;
 			}
 			else if (component is TextMesh) {

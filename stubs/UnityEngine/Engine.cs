@@ -385,8 +385,7 @@ namespace UnityEngine
 				return;
 			}
 			obj.mDestroyed = true;
-			Component component = obj as Component;
-			if (component != null) {
+			if (obj is Component component) {
 				component.gameObject.mComponents.Remove(component);
 				return;
 			}
