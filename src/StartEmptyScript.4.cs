@@ -483,7 +483,7 @@ public partial class StartEmptyScript : MonoBehaviour
 					IconMatch rightmsotFoundTemp = rightmostMatchList [0];
 					int leftmostHowManyOver = leftmostMatchList [0].getHowManyClustersMatchConsistsOf ();
 					int rightmsotHowManyOver = rightmostMatchList [0].getHowManyClustersMatchConsistsOf ();
-					if (getHorizontalLaneIconOverlap (leftmostMatchList [0], rightmostMatchList [0])) {
+					if (getVerticalLaneIconOverlap (leftmostMatchList [0], rightmostMatchList [0])) {
 						// The galaxy spans from the lower start row to the higher end row of the
 						// two matches. For example, a left match at row 1 of length 3 covers rows
 						// 1..3, and a right match at row 0 of length 3 covers rows 0..2. That

@@ -80,8 +80,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// One frame: mouse events, Start of new behaviours, Update, coroutines, OnGUI, the
-		/// destroys that are due, then a requested level load.
+		/// One frame, in Unity's order: Start of new behaviours, mouse events, Update, coroutines,
+		/// OnGUI, the destroys that are due, then a requested level load.
 		/// </summary>
 		public static void runFrame(float deltaTime)
 		{
@@ -91,13 +91,13 @@ namespace UnityEngine
 			Input.sTouches = sNextTouches;
 			sNextTouches = new Touch[0];
 
-			dispatchMouse();
 			foreach (MonoBehaviour behaviour in activeBehaviours()) {
 				if (!behaviour.mStarted && !behaviour.mDestroyed) {
 					behaviour.mStarted = true;
 					invoke(behaviour, "Start", new object[0]);
 				}
 			}
+			dispatchMouse();
 			foreach (MonoBehaviour behaviour in activeBehaviours()) {
 				if (behaviour.mStarted && !behaviour.mDestroyed) {
 					invoke(behaviour, "Update", new object[0]);
