@@ -63,10 +63,15 @@ public abstract class GameLevelTest : GameTest
 	{
 		for (int col = 0; col < 4; col++) {
 			for (int row = 0; row < 5; row++) {
-				place(col, row, icon(2 * col, 2 * row + 1) + icon(2 * col + 1, 2 * row + 1) + icon(2 * col, 2 * row) + icon(2 * col + 1, 2 * row));
+				placePattern(col, row);
 			}
 		}
 		place(3, 4, icon(4, 8) + icon(4, 8) + icon(6, 8) + icon(7, 8));
+	}
+
+	protected void placePattern(int col, int row)
+	{
+		place(col, row, icon(2 * col, 2 * row + 1) + icon(2 * col + 1, 2 * row + 1) + icon(2 * col, 2 * row) + icon(2 * col + 1, 2 * row));
 	}
 
 	protected static string icon(int x, int y)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -54,6 +55,22 @@ public abstract class GameTest : IDisposable
 		return UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(go => go.name == name);
 	}
 
+	/// <summary>
+	/// Presses on the page, drags it sideways by that many screen pixels and lets go.
+	/// </summary>
+	protected void swipe(string page, float pixels = 64.0f)
+	{
+		GameObject target = find(page);
+		Assert.NotNull(target);
+		Vector3 start = Engine.worldToScreenPoint(target.transform.position);
+		Engine.pressMouse(target, start);
+		frames(1);
+		Engine.moveMouse(new Vector3(start.x + pixels, start.y, 0.0f));
+		frames(1);
+		Engine.releaseMouse();
+		frames(1);
+	}
+
 	protected void click(string name)
 	{
 		GameObject target = find(name);
@@ -62,5 +79,52 @@ public abstract class GameTest : IDisposable
 		frames(1);
 		Engine.releaseMouse();
 		frames(1);
+	}
+}
+
+/// <summary>
+/// What the player would see or read: the text that glyph objects spell, and what the scripts
+/// print to the console.
+/// </summary>
+internal static class Seen
+{
+	private static readonly Dictionary<string, string> SYMBOLS = new Dictionary<string, string> {
+		{ "Comma", "," }, { "Line", "-" }, { "Slash", "/" }, { "Colon", ":" }, { "OpeningPar", "(" }, { "ClosingPar", ")" },
+	};
+
+	/// <summary>
+	/// The text that the glyph objects ("Clear7(Clone)", "CharComma(Clone)", ...) spell, read left
+	/// to right; spaces are not drawn.
+	/// </summary>
+	public static string spelled(IEnumerable<GameObject> glyphs)
+	{
+		return string.Concat(glyphs.Where(g => g != null).OrderBy(g => g.transform.position.x).Select(g => {
+			string symbol = g.name.Replace("(Clone)", "").Replace("Clear", "").Replace("Char", "");
+			return SYMBOLS.ContainsKey(symbol) ? SYMBOLS[symbol] : symbol;
+		}));
+	}
+
+	private static StringWriter sOutput = new StringWriter();
+
+	/// <summary>
+	/// What was printed while the action ran; printedSoFar() gives it during the action.
+	/// </summary>
+	public static string printed(Action action)
+	{
+		TextWriter console = Console.Out;
+		sOutput = new StringWriter();
+		Console.SetOut(sOutput);
+		try {
+			action();
+		}
+		finally {
+			Console.SetOut(console);
+		}
+		return sOutput.ToString();
+	}
+
+	public static string printedSoFar()
+	{
+		return sOutput.ToString();
 	}
 }

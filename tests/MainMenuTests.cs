@@ -38,22 +38,6 @@ public class MainMenuTests : GameTest
 	}
 
 	/// <summary>
-	/// Presses on the page, drags it one world unit (64 screen pixels) sideways and lets go.
-	/// </summary>
-	private void swipe(string page)
-	{
-		GameObject target = find(page);
-		Assert.NotNull(target);
-		Vector3 from = target.transform.position;
-		Engine.pressMouse(target, Engine.worldToScreenPoint(from));
-		frames(1);
-		Engine.moveMouse(Engine.worldToScreenPoint(new Vector3(from.x + 1.0f, from.y, 0.0f)));
-		frames(1);
-		Engine.releaseMouse();
-		frames(1);
-	}
-
-	/// <summary>
 	/// Presses on the powerup, drags it to the point and, given a zone tag, lets it enter the drop
 	/// zone's trigger as the host's trigger command does; then lets go.
 	/// </summary>
@@ -134,16 +118,7 @@ public class MainMenuTests : GameTest
 		Assert.Null(find("powerupExtraMoves"));
 		Assert.Null(find("buttonStartGame"));
 
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try {
-			click("credButton1");
-		}
-		finally {
-			Console.SetOut(console);
-		}
-		Assert.Contains("You are not using an iOS-application", output.ToString());
+		Assert.Contains("You are not using an iOS-application", Seen.printed(() => click("credButton1")));
 		Assert.Equal("1000", credits());
 		Assert.Equal(1000, PlayerPrefs.GetInt("storedCredits"));
 

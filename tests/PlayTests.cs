@@ -8,14 +8,6 @@ using Xunit;
 public class PlayTests : GameLevelTest
 {
 	/// <summary>
-	/// Puts back the pattern block of placeBoardWithOneMove.
-	/// </summary>
-	private void plain(int col, int row)
-	{
-		place(col, row, icon(2 * col, 2 * row + 1) + icon(2 * col + 1, 2 * row + 1) + icon(2 * col, 2 * row) + icon(2 * col + 1, 2 * row));
-	}
-
-	/// <summary>
 	/// The game's private move search, called as SendMessage does: pair block, then neighbour.
 	/// </summary>
 	private string possibleMove()
@@ -30,17 +22,6 @@ public class PlayTests : GameLevelTest
 	private List<string> glyphs(string field)
 	{
 		return ((List<GameObject>)typeof(StartEmptyScript).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game())).Select(glyph => glyph.name).ToList();
-	}
-
-	private void swipe(string page, float pixels)
-	{
-		Vector3 start = Engine.worldToScreenPoint(find(page).transform.position);
-		Engine.pressMouse(find(page), start);
-		frames(1);
-		Engine.moveMouse(new Vector3(start.x + pixels, start.y, 0.0f));
-		frames(1);
-		Engine.releaseMouse();
-		frames(1);
 	}
 
 	private void dragTo(ClusterBlockScript held, float dx, float dy)
@@ -230,7 +211,7 @@ public class PlayTests : GameLevelTest
 	{
 		startRound();
 		placeBoardWithOneMove();
-		plain(3, 4);
+		placePattern(3, 4);
 		Assert.Equal("none", possibleMove());
 		ClusterBlockScript old = block(2, 2);
 
@@ -269,22 +250,22 @@ public class PlayTests : GameLevelTest
 	{
 		startRound();
 		placeBoardWithOneMove();
-		plain(3, 4);
+		placePattern(3, 4);
 
 		// A top pair against the right and the left neighbour, then a bottom pair.
 		place(1, 2, "AA" + icon(2, 4) + icon(3, 4));
 		place(2, 2, icon(4, 5) + icon(5, 5) + icon(4, 4) + "A");
 		Assert.Equal("1,2-2,2", possibleMove());
-		plain(2, 2);
+		placePattern(2, 2);
 		Assert.Equal("none", possibleMove());
 		place(0, 2, "A" + icon(1, 5) + icon(0, 4) + icon(1, 4));
 		Assert.Equal("1,2-0,2", possibleMove());
-		plain(0, 2);
+		placePattern(0, 2);
 		place(1, 2, icon(2, 5) + icon(3, 5) + "AA");
 		place(2, 2, "A" + icon(5, 5) + icon(4, 4) + icon(5, 4));
 		Assert.Equal("1,2-2,2", possibleMove());
 		// ...but not against the blocks above and below.
-		plain(2, 2);
+		placePattern(2, 2);
 		place(1, 3, "A" + icon(3, 7) + icon(2, 6) + icon(3, 6));
 		place(1, 1, "A" + icon(3, 3) + icon(2, 2) + icon(3, 2));
 		Assert.Equal("none", possibleMove());
@@ -292,15 +273,15 @@ public class PlayTests : GameLevelTest
 		// A left pair against the blocks above and below, then a right pair.
 		place(1, 2, "A" + icon(3, 5) + "A" + icon(3, 4));
 		Assert.Equal("1,2-1,3", possibleMove());
-		plain(1, 3);
+		placePattern(1, 3);
 		Assert.Equal("1,2-1,1", possibleMove());
-		plain(1, 1);
+		placePattern(1, 1);
 		Assert.Equal("none", possibleMove());
 		place(1, 2, icon(2, 5) + "A" + icon(2, 4) + "A");
 		place(1, 3, icon(2, 7) + icon(3, 7) + icon(2, 6) + "A");
 		Assert.Equal("1,2-1,3", possibleMove());
 		// ...but not against the side neighbours, nor a neighbour that is not available.
-		plain(1, 3);
+		placePattern(1, 3);
 		place(2, 2, "A" + icon(5, 5) + icon(4, 4) + icon(5, 4));
 		Assert.Equal("none", possibleMove());
 		place(1, 3, icon(2, 7) + icon(3, 7) + icon(2, 6) + "A");
@@ -317,7 +298,7 @@ public class PlayTests : GameLevelTest
 	{
 		startRound();
 		placeBoardWithOneMove();
-		plain(3, 4);
+		placePattern(3, 4);
 		System.Func<bool> lineFound = () => game().findLocalMatchesAroundClusterAfterRotation(block(1, 2), 1);
 		Assert.False(lineFound());
 
@@ -328,22 +309,22 @@ public class PlayTests : GameLevelTest
 		// ...but not with the neighbour not available, nor for a line away from the turned block.
 		block(0, 2).setCurrentState(ClusterBlockScript.STATE_SHOWING_EFFECT);
 		Assert.False(lineFound());
-		plain(0, 2);
+		placePattern(0, 2);
 		place(2, 2, "EE" + icon(4, 4) + icon(5, 4));
 		place(3, 2, "E" + icon(7, 5) + icon(6, 4) + icon(7, 4));
 		Assert.False(lineFound());
-		plain(2, 2);
-		plain(3, 2);
+		placePattern(2, 2);
+		placePattern(3, 2);
 		// Left, lower lane, through a wildcard in the neighbour.
 		place(0, 2, icon(0, 5) + icon(1, 5) + "A4");
 		place(1, 2, icon(2, 5) + icon(3, 5) + "A" + icon(3, 4));
 		Assert.True(lineFound());
-		plain(0, 2);
+		placePattern(0, 2);
 		// Right: the turned block's pair and the neighbour's near icon.
 		place(1, 2, icon(2, 5) + icon(3, 5) + "EE");
 		place(2, 2, icon(4, 5) + icon(5, 5) + "E" + icon(5, 4));
 		Assert.True(lineFound());
-		plain(2, 2);
+		placePattern(2, 2);
 		// Down: the turned block's right pair and the top-right icon of the block below.
 		place(1, 2, icon(2, 5) + "E" + icon(2, 4) + "E");
 		Assert.False(lineFound());

@@ -42,19 +42,6 @@ public class RoundEndTests : GameLevelTest
 		turn(0, 2, true);
 	}
 
-	private void swipe(string page)
-	{
-		GameObject target = find(page);
-		Assert.NotNull(target);
-		Vector3 start = Engine.worldToScreenPoint(target.transform.position);
-		Engine.pressMouse(target, start);
-		frames(1);
-		Engine.moveMouse(start + new Vector3(60.0f, 0.0f, 0.0f));
-		frames(1);
-		Engine.releaseMouse();
-		frames(1);
-	}
-
 	/// <summary>
 	/// The Facebook stand-in keeps its sign-in, and the blocks their shared pause flag, between
 	/// tests; each test here starts logged out and unpaused.
@@ -313,52 +300,5 @@ public class RoundEndTests : GameLevelTest
 			StartEmptyScript.mTotalScore = totalAndLevel[i, 0];
 			Assert.Equal(totalAndLevel[i, 1], Engine.sendMessage(find("startEmpty"), "calculateCurrentLevelBasedOnTotalPoints", new object[0]).Single());
 		}
-	}
-}
-
-/// <summary>
-/// What the player would see or read: the text that glyph objects spell, and what the scripts
-/// print to the console.
-/// </summary>
-internal static class Seen
-{
-	private static readonly Dictionary<string, string> SYMBOLS = new Dictionary<string, string> {
-		{ "Comma", "," }, { "Line", "-" }, { "Slash", "/" }, { "Colon", ":" }, { "OpeningPar", "(" }, { "ClosingPar", ")" },
-	};
-
-	/// <summary>
-	/// The text that the glyph objects ("Clear7(Clone)", "CharComma(Clone)", ...) spell, read left
-	/// to right; spaces are not drawn.
-	/// </summary>
-	public static string spelled(IEnumerable<GameObject> glyphs)
-	{
-		return string.Concat(glyphs.Where(g => g != null).OrderBy(g => g.transform.position.x).Select(g => {
-			string symbol = g.name.Replace("(Clone)", "").Replace("Clear", "").Replace("Char", "");
-			return SYMBOLS.ContainsKey(symbol) ? SYMBOLS[symbol] : symbol;
-		}));
-	}
-
-	private static StringWriter sOutput = new StringWriter();
-
-	/// <summary>
-	/// What was printed while the action ran; printedSoFar() gives it during the action.
-	/// </summary>
-	public static string printed(Action action)
-	{
-		TextWriter console = Console.Out;
-		sOutput = new StringWriter();
-		Console.SetOut(sOutput);
-		try {
-			action();
-		}
-		finally {
-			Console.SetOut(console);
-		}
-		return sOutput.ToString();
-	}
-
-	public static string printedSoFar()
-	{
-		return sOutput.ToString();
 	}
 }
