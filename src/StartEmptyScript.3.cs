@@ -304,6 +304,7 @@ public partial class StartEmptyScript : MonoBehaviour {
 			mHowToPlay4.transform.position = new Vector3(23.18445f, 2.908355f, 0f );
 			
 			mGameBackground.SetActive (true);
+			mLevelBadge.SetActive(true);
 			hidePauseScreenButtons(false);
 			allowUserInteraction(true);
 		}

@@ -8,8 +8,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts the player afresh, with empty player preferences in a folder of its own, and
-/// builds its levels as the start program does. Frames run at 60 a second of game time. No
+/// Each test starts the player afresh, with empty player preferences in a folder of its own, the
+/// Facebook stand-in logged out and the blocks' shared pause flag down, and builds its levels as
+/// the start program does. Frames run at 60 a second of game time. No
 /// script may have thrown by the end of a test.
 /// </summary>
 public abstract class GameTest : IDisposable
@@ -21,6 +22,8 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
 		Engine.reset();
 		PlayerPrefs.DeleteAll();
+		FacebookManager.Instance.Logout();
+		ClusterBlockScript.gameIsPaused = false;
 		Levels.register();
 	}
 

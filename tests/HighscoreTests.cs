@@ -18,11 +18,6 @@ public class HighscoreTests : GameTest
 {
 	private static readonly string[] SLOTS = { "first", "second", "third", "fourth", "fifth" };
 
-	public HighscoreTests()
-	{
-		FacebookManager.Instance.Logout();
-	}
-
 	private static string today()
 	{
 		return DateTime.Now.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);

@@ -190,7 +190,6 @@ public class MainMenuTests : GameTest
 	[Fact]
 	public void facebookLoginAndLogoutCloseSettingsAndReopeningShowsTheOtherButton()
 	{
-		FacebookManager.Instance.Logout();
 		load(Levels.MAIN_MENU);
 		click("buttonSettings");
 		Assert.NotNull(find("buttonFacebookLogin"));

@@ -42,16 +42,6 @@ public class RoundEndTests : GameLevelTest
 		turn(0, 2, true);
 	}
 
-	/// <summary>
-	/// The Facebook stand-in keeps its sign-in, and the blocks their shared pause flag, between
-	/// tests; each test here starts logged out and unpaused.
-	/// </summary>
-	public RoundEndTests()
-	{
-		FacebookManager.Instance.Logout();
-		ClusterBlockScript.gameIsPaused = false;
-	}
-
 	private static GUITouchScroll leaderboard()
 	{
 		return find("guiTouchScroll").GetComponent<GUITouchScroll>();
@@ -102,6 +92,7 @@ public class RoundEndTests : GameLevelTest
 		Assert.NotNull(find("pauseContinueButton"));
 		Assert.NotNull(find("pauseHowToPlayButton"));
 		Assert.NotNull(find("game_bg"));
+		Assert.NotNull(find("levelBadge"));
 
 		click("pauseQuitButton");
 		Assert.Equal("mainMenu", Engine.getLoadedLevel());
