@@ -49,14 +49,9 @@ namespace UnityEngine
 		/// </summary>
 		public static void reset()
 		{
-			foreach (GameObject go in new List<GameObject>(sScene)) {
-				destroyNow(go);
-			}
-			sCoroutines.Clear();
-			sDestroys.Clear();
+			clearScene();
 			sLoadedLevel = null;
 			sRequestedLevel = null;
-			sHeldObject = null;
 			sPressTarget = null;
 			sReleasePending = false;
 			sTap = null;
@@ -133,14 +128,22 @@ namespace UnityEngine
 		{
 			sRequestedLevel = null;
 			sRefusedLevel = null;
+			clearScene();
+			sLoadedLevel = sLevelNames[level];
+			sLevels[level]();
+		}
+
+		/// <summary>
+		/// Every object goes at once, with the coroutines, the pending destroys and the held mouse.
+		/// </summary>
+		private static void clearScene()
+		{
 			foreach (GameObject go in new List<GameObject>(sScene)) {
 				destroyNow(go);
 			}
 			sCoroutines.Clear();
 			sDestroys.Clear();
 			sHeldObject = null;
-			sLoadedLevel = sLevelNames[level];
-			sLevels[level]();
 		}
 
 		// ---------------- input from the start program ----------------
