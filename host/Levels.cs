@@ -84,6 +84,11 @@ public static class Levels
 		StartEmptyScript game = GameObject.Find("startEmpty").AddComponent<StartEmptyScript>();
 		game.HSControllerScriptGameObject = highscores.gameObject;
 		game.GUITouchScrollScript = GameObject.Find("guiTouchScroll").AddComponent<GUITouchScroll>();
+		// The new blocks' icon draws: 30 and 20 as getIconCombinationTypeOfCluster's comment
+		// gives, and a plain 20 more for three equal icons while a solid-clusters powerup is on.
+		game.diagonalTwoIconsPercentage = 30;
+		game.threeIconsPercentage = 20;
+		game.solidClustersPercentage = 20;
 	}
 
 	private static void buildGameOver()

@@ -116,6 +116,11 @@ public static class Program
 				frame();
 				return reached == 0 ? "no script on " + target.name + " has " + method : method + " on " + target.name + " with a " + words[2] + " collider";
 			case "send":
+				// Only HSController's calls are not made by the game itself; any other object's
+				// methods, such as the purchase events, stay with the game.
+				if (words[1] != "hsController") {
+					return "send reaches hsController alone";
+				}
 				if ((target = activeObject(words[1])) == null) {
 					return "no active object " + words[1];
 				}

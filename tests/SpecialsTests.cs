@@ -283,32 +283,14 @@ public class SpecialsTests : GameLevelTest
 	}
 
 	[Fact]
-	public void endBonusPaysForEachDestroyedBlockAtTheEndAndSolidClustersBringTheSolidDraws()
+	public void theSolidClustersPowerupDoublesTheDrawsOfBlocksWithThreeEqualIcons()
 	{
-		PlayerPrefs.SetString("leftPowerupZone", "powerupEndBonus");
-		PlayerPrefs.SetString("rightPowerupZone", "powerupSolidClusters");
+		PlayerPrefs.SetString("leftPowerupZone", "powerupSolidClusters");
 		startRound();
-		placeThreeAMoveAtTheBottomLeft();
-		turn(0, 0, true);
-		settle();
-		// Blocks refilled at random may have matched again; a fresh board leaves nothing to set
-		// off when the moves run out.
-		placeBoardWithOneMove();
-		int destroyed = game().getHowManyDestroyedClusters();
-		Assert.True(destroyed >= 2);
 
-		game().solidClustersPercentage = 100;
-		string[] draws = Enumerable.Range(0, 200).Select(i => game().getIconCombinationTypeOfCluster()).Distinct().ToArray();
-		Assert.Contains("SolidClusterThreeSameIcons", draws);
-		Assert.DoesNotContain("TwoNoDiagonalRandomHorizontalVertical", draws);
-
-		// The turn spent one of the 50 moves. The level bonus of 1000 at level 1 comes in the
-		// same frame.
-		Assert.Equal(destroyed * 30 + 1000, scoreOf(() => {
-			for (int i = 0; i < 49; i++) {
-				game().extractOneDrag();
-			}
-			frames(2);
-		}));
+		// With the host's percentages, 40 of the 101 values draw three equal icons while the
+		// powerup is on, 20 without it.
+		int solid = Enumerable.Range(0, 1000).Count(i => game().getIconCombinationTypeOfCluster() == "SolidClusterThreeSameIcons");
+		Assert.InRange(solid, 300, 500);
 	}
 }

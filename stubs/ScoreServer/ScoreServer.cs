@@ -1,16 +1,19 @@
 // Stand-in for the game's online highscore server: a small HTTP server on 127.0.0.1 that
-// answers addscore.php (keeps a name and a score) and display.php (lists them, best first, one
+// answers addscore.php (keeps a name and a score whose hash is the md5 of name, score and the key
+// that HSController holds) and display.php (lists them, best first, one
 // "name score" a line). Scores are kept in memory while it runs.
 //   dotnet run --project stubs/ScoreServer [-- PORT]      (port 8765 by default)
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 
 public class ScoreServer
 {
+	private const string SECRET_KEY = "mySecretKey";
 	private readonly HttpListener mListener = new HttpListener();
 	private readonly List<KeyValuePair<string, int>> mScores = new List<KeyValuePair<string, int>>();
 
@@ -48,7 +51,7 @@ public class ScoreServer
 			catch (Exception) {
 				return;
 			}
-			string reply = answer(context.Request.Url.AbsolutePath, context.Request.QueryString["name"], context.Request.QueryString["score"]);
+			string reply = answer(context.Request.Url.AbsolutePath, context.Request.QueryString["name"], context.Request.QueryString["score"], context.Request.QueryString["hash"]);
 			context.Response.StatusCode = reply == null ? 404 : 200;
 			byte[] body = Encoding.UTF8.GetBytes(reply ?? "not found");
 			context.Response.OutputStream.Write(body, 0, body.Length);
@@ -56,13 +59,16 @@ public class ScoreServer
 		}
 	}
 
-	private string answer(string path, string name, string score)
+	private string answer(string path, string name, string score, string hash)
 	{
 		lock (mScores) {
 			if (path.EndsWith("/addscore.php")) {
 				int points;
 				if (string.IsNullOrEmpty(name) || !int.TryParse(score, out points)) {
 					return "name and score wanted";
+				}
+				if (hash != Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(name + score + SECRET_KEY)))) {
+					return "hash refused";
 				}
 				mScores.Add(new KeyValuePair<string, int>(name, points));
 				return "added";

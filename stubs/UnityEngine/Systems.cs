@@ -394,6 +394,7 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, Texture image, GUIStyle style)
 		{
+			DrawTexture(position, image);
 			return Engine.takeTap(position);
 		}
 
