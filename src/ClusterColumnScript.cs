@@ -155,10 +155,14 @@ public class ClusterColumnScript : MonoBehaviour {
 		mStartEmptyScript.setNotCheckedPossibleMoves();
 	}
 
+	/// <summary>
+	/// A block that stands in none of the slots, such as one waiting in heaven, starts no match
+	/// search.
+	/// </summary>
 	public void userFinishedRotatingCluster(ClusterBlockScript clusterBlock) {
 		mStartEmptyScript.setUserInteracting(false);
 		mStartEmptyScript.registerLastClickAsNow();
-		if (mStartEmptyScript.findLocalMatchesAroundClusterAfterRotation(clusterBlock, mColumnNumber)) {
+		if (System.Array.IndexOf(mClusters, clusterBlock.gameObject) >= 0 && mStartEmptyScript.findLocalMatchesAroundClusterAfterRotation(clusterBlock, mColumnNumber)) {
 			mStartEmptyScript.findMatches();
 		}
 		mStartEmptyScript.setNotCheckedPossibleMoves();

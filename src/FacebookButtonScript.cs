@@ -32,10 +32,16 @@ public class FacebookButtonScript : MonoBehaviour {
 				}
 			}, (string reason) => {
 			});
+		}
+	}
 
-			if (FacebookManager.Instance.LoggedIn) {
-				gameObject.SetActive(false);
-			}
+	/// <summary>
+	/// Any login at the game-over screen hides the login button, which only players who are not
+	/// signed in are shown.
+	/// </summary>
+	void OnFacebookLogin (){
+		if (gameObject.name == "buttonFacebookLogin") {
+			gameObject.SetActive(false);
 		}
 	}
 }

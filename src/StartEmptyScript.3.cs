@@ -307,6 +307,9 @@ public partial class StartEmptyScript : MonoBehaviour {
 			mLevelBadge.SetActive(true);
 			hidePauseScreenButtons(false);
 			allowUserInteraction(true);
+			// The round's own swipe state comes back, so the first game's page 4 still leads to
+			// the game-over screen.
+			mSwipeState = mFirstTimeEverPlaying ? "firstTimeGameInfo" : "gameLevelStarts";
 		}
 	
 	}

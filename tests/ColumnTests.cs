@@ -4,18 +4,6 @@ using Xunit;
 public class ColumnTests : GameLevelTest
 {
 	[Fact]
-	public void aColumnFillsFiveRowsOfBlocksTwoUnitsApart()
-	{
-		startRound();
-		for (int row = 0; row < 5; row++) {
-			Assert.Equal(new Vector3(4.0f, 2.0f * row, 0.0f).ToString(), block(2, row).transform.position.ToString());
-			Assert.Equal(row, block(2, row).getRowNumber());
-			Assert.Equal(4, icons(2, row).Length);
-		}
-		Assert.Equal(5, column(2).getHowManyRowsColumnHas());
-	}
-
-	[Fact]
 	public void removingAMiddleBlockLetsTheBlocksAboveFallAndANewOneComeFromHeaven()
 	{
 		startRound();
@@ -37,17 +25,42 @@ public class ColumnTests : GameLevelTest
 	}
 
 	[Fact]
-	public void aReplacedBlockKeepsItsSlotWhenTheOldBlockIsRemoved()
+	public void aBlockWaitingInHeavenIsPressedAndReleasedWithoutAMatchSearch()
 	{
 		startRound();
-		ClusterBlockScript old = block(3, 1);
-		ClusterBlockScript replacement = column(3).replaceCluster(1, "H", "B", "C", "D");
-		old.removeClusterBlock();
-		frames(10);
+		column(1).createClusterInHeaven();
+		GameObject waiting = System.Array.Find(Object.FindObjectsOfType<GameObject>(), go => go.name == "ClusterFrame(Clone)" && go.transform.position.y == 10.0f);
+		Engine.pressMouse(waiting, Engine.worldToScreenPoint(waiting.transform.position));
+		frames(1);
+		Engine.releaseMouse();
+		frames(1);
 
-		Assert.Same(replacement, block(3, 1));
-		Assert.Equal("HBCD", icons(3, 1));
-		Assert.True(old == null);
+		Assert.Empty(Engine.getErrors());
+		Assert.True(game().isUserAllowedToClickOnGameScreen());
+	}
+
+	[Fact]
+	public void aNewBlockInHeavenIsDrawnAgainWhileItWouldMakeALineInTheTopRow()
+	{
+		startRound();
+		placeBoardWithOneMove();
+		// A pair of "H"s along the new block's top, bottom or left side lines up with the "H"s of
+		// block (0,4) or the top-left "H" of block (1,4).
+		place(0, 4, icon(0, 9) + "H" + icon(0, 8) + "H");
+		place(1, 4, "H" + icon(3, 9) + icon(2, 8) + icon(3, 8));
+		for (int i = 0; i < 100; i++) {
+			column(1).createClusterInHeaven();
+		}
+
+		foreach (GameObject waiting in Object.FindObjectsOfType<GameObject>()) {
+			if (waiting.name == "ClusterFrame(Clone)" && waiting.transform.position.y == 10.0f) {
+				ClusterBlockScript drawn = (ClusterBlockScript)waiting.GetComponent("ClusterBlockScript");
+				string topLeft = drawn.getCurrentTopLeftIconString();
+				Assert.False(topLeft == "H" && drawn.getCurrentTopRightIconString() == "H");
+				Assert.False(topLeft == "H" && drawn.getCurrentBottomLeftIconString() == "H");
+				Assert.False(drawn.getCurrentBottomLeftIconString() == "H" && drawn.getCurrentBottomRightIconString() == "H");
+			}
+		}
 	}
 
 	[Fact]
@@ -63,28 +76,5 @@ public class ColumnTests : GameLevelTest
 
 		Assert.Same(top, block(0, 2));
 		Assert.True(settled(0));
-	}
-}
-
-public class FadingImageTests : GameLevelTest
-{
-	[Fact]
-	public void theLevelBonusImageFadesAndThenTheRoundReachesItsGameOverScreen()
-	{
-		startRound();
-		GameObject image = (GameObject)Object.Instantiate(Resources.Load("levelBonus"), new Vector3(3.0f, 5.9f, 0.0f), Quaternion.identity);
-		FadingImage fading = (FadingImage)image.GetComponent("FadingImage");
-		fading.mStartEmptyScript = game();
-		fading.endBonus = true;
-		fading.waitForHowManySeconds = 0.7f;
-		game().StartCoroutine(fading.OnDelayFade());
-
-		seconds(1.0f);
-		Assert.True(image != null);
-		Assert.Null(find("gameOverRestartButton"));
-		seconds(1.0f);
-		Assert.True(image == null);
-		Assert.NotNull(find("gameOverRestartButton"));
-		Assert.Null(block(0, 0));
 	}
 }

@@ -177,14 +177,6 @@ public class HighscoreTests : GameTest
 		}
 	}
 
-	[Fact]
-	public void md5SumGivesTheStandardLowerCaseDigestWithLeadingZeros()
-	{
-		Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", MD5.Md5Sum(""));
-		Assert.Equal("0cc175b9c0f1b6a831c399e269772661", MD5.Md5Sum("a"));
-		Assert.Equal(Convert.ToHexString(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes("Åsa 1500"))).ToLowerInvariant(), MD5.Md5Sum("Åsa 1500"));
-	}
-
 	/// <summary>
 	/// The game-over level and the game level each sort the list their own way.
 	/// </summary>

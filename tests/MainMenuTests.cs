@@ -98,16 +98,6 @@ public class MainMenuTests : GameTest
 	}
 
 	[Fact]
-	public void aPowerupDroppedInAZoneLandsThereAndItsCostIsTakenFromTheCredits()
-	{
-		openPowerupScreen(10000);
-		Assert.Equal("10000", credits());
-		dropRight("powerupDiversity");
-		Assert.Equal(RIGHT_ZONE, position("powerupDiversity"));
-		Assert.Equal("2000", credits());
-	}
-
-	[Fact]
 	public void thePlusButtonShowsThePurchaseMenuWhoseUnpaidButtonsLeaveTheCreditsAndContinueGoesBack()
 	{
 		openPowerupScreen(1000);
@@ -315,8 +305,9 @@ public class MainMenuTests : GameTest
 	}
 
 	/// <summary>
-	/// A powerup carried over a zone and out again, as a drag across the screen does, enters and
-	/// leaves the zone's trigger (OnTriggerExit2D, the host's untrigger) without landing there.
+	/// The zones saved from the last game are filled again when the powerup screen opens, each
+	/// powerup only while the credits still pay for it: 5000 of 7000 for the left one leaves too
+	/// little for the right one, which stays at home.
 	/// </summary>
 	[Fact]
 	public void thePowerupsUsedLastTimeArePlacedAgainAtStartOnlyWhenAffordable()

@@ -166,6 +166,13 @@ public class RoundEndTests : GameLevelTest
 		swipe("howToPlay1");
 		swipe("howToPlay2");
 		Assert.True(game().isUserAllowedToClickOnGameScreen());
+		// How-to-play from the pause menu during the round does not change how the round ends.
+		click("pauseButton");
+		click("pauseHowToPlayButton");
+		for (int page = 1; page <= 4; page++) {
+			swipe("howToPlay" + page);
+		}
+		click("pauseContinueButton");
 		playTheLastMoveWithoutAMatch();
 		seconds(2.0f);
 
@@ -177,6 +184,7 @@ public class RoundEndTests : GameLevelTest
 		Assert.NotNull(find("gameOverRestartButton"));
 		Assert.NotNull(find("levelBadge"));
 		Assert.Equal("1,000", figureAt(8.0f));
+		Assert.Equal(1000, PlayerPrefs.GetInt("totalScore"));
 	}
 
 	// ---------------- job 9: restart and quit ----------------
@@ -255,6 +263,17 @@ public class RoundEndTests : GameLevelTest
 		Assert.Null(find("buttonFacebookLogin"));
 		Assert.Contains("Facebook stand-in: would send invitations", Seen.printed(() => click("buttonFacebookInvite")));
 		Assert.Contains("Facebook stand-in: would post to the wall: I scored 1000 points", Seen.printed(() => click("buttonFacebookScore")));
+
+		// Logged out again, the next game over's invite button logs in and the login button goes.
+		FacebookManager.Instance.Logout();
+		click("gameOverRestartButton");
+		seconds(2.5f);
+		playTheLastMoveWithoutAMatch();
+		seconds(2.0f);
+		Assert.NotNull(find("buttonFacebookLogin"));
+		Assert.Contains("Facebook stand-in: would send invitations", Seen.printed(() => click("buttonFacebookInvite")));
+		Assert.True(FacebookManager.Instance.LoggedIn);
+		Assert.Null(find("buttonFacebookLogin"));
 	}
 
 	// ---------------- rules ----------------
