@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,7 +31,7 @@ public class ColumnTests : GameLevelTest
 	{
 		startRound();
 		column(1).createClusterInHeaven();
-		GameObject waiting = System.Array.Find(Object.FindObjectsOfType<GameObject>(), go => go.name == "ClusterFrame(Clone)" && go.transform.position.y == 10.0f);
+		GameObject waiting = waitingInHeaven().First().gameObject;
 		Engine.pressMouse(waiting, Engine.worldToScreenPoint(waiting.transform.position));
 		frames(1);
 		Engine.releaseMouse();
@@ -52,15 +54,20 @@ public class ColumnTests : GameLevelTest
 			column(1).createClusterInHeaven();
 		}
 
-		foreach (GameObject waiting in Object.FindObjectsOfType<GameObject>()) {
-			if (waiting.name == "ClusterFrame(Clone)" && waiting.transform.position.y == 10.0f) {
-				ClusterBlockScript drawn = (ClusterBlockScript)waiting.GetComponent("ClusterBlockScript");
-				string topLeft = drawn.getCurrentTopLeftIconString();
-				Assert.False(topLeft == "H" && drawn.getCurrentTopRightIconString() == "H");
-				Assert.False(topLeft == "H" && drawn.getCurrentBottomLeftIconString() == "H");
-				Assert.False(drawn.getCurrentBottomLeftIconString() == "H" && drawn.getCurrentBottomRightIconString() == "H");
-			}
+		foreach (ClusterBlockScript drawn in waitingInHeaven()) {
+			string four = icons(drawn);
+			Assert.NotEqual("HH", four.Substring(0, 2));
+			Assert.NotEqual("HH", four.Substring(2, 2));
+			Assert.False(four[0] == 'H' && four[2] == 'H');
 		}
+	}
+
+	/// <summary>
+	/// The blocks that the columns have made in heaven, above the top row, and not yet let fall.
+	/// </summary>
+	private static IEnumerable<ClusterBlockScript> waitingInHeaven()
+	{
+		return Object.FindObjectsOfType<GameObject>().Where(go => go.name == "ClusterFrame(Clone)" && go.transform.position.y == 10.0f).Select(go => (ClusterBlockScript)go.GetComponent("ClusterBlockScript"));
 	}
 
 	[Fact]

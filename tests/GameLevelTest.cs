@@ -39,7 +39,11 @@ public abstract class GameLevelTest : GameTest
 	/// </summary>
 	protected string icons(int col, int row)
 	{
-		ClusterBlockScript cluster = block(col, row);
+		return icons(block(col, row));
+	}
+
+	protected static string icons(ClusterBlockScript cluster)
+	{
 		return cluster.getCurrentTopLeftIconString() + cluster.getCurrentTopRightIconString() + cluster.getCurrentBottomLeftIconString() + cluster.getCurrentBottomRightIconString();
 	}
 
