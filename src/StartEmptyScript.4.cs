@@ -501,7 +501,7 @@ public partial class StartEmptyScript : MonoBehaviour
 							rowEnd = leftmostFoundTemp.getRowNumber () + (leftmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1);
 						} else if (rightmsotFoundTemp.getRowNumber () + (rightmsotFoundTemp.getHowManyClustersMatchConsistsOf () - 1) > leftmostFoundTemp.getRowNumber () + (leftmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1)) {
 							rowEnd = rightmsotFoundTemp.getRowNumber () + (rightmsotFoundTemp.getHowManyClustersMatchConsistsOf () - 1);
-						} else if (rightmsotFoundTemp.getRowNumber () == leftmostFoundTemp.getRowNumber ()) {
+						} else {
 							rowEnd = leftmostFoundTemp.getRowNumber () + (leftmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1);
 						}
 						

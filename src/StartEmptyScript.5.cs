@@ -351,7 +351,7 @@ public partial class StartEmptyScript : MonoBehaviour
 						{
 							highestColumnValue = topLaneMatch.getColumnNumber() + (topLaneMatch.getHowManyClustersMatchConsistsOf() - 1);
 						}
-						else if(topLaneMatch.getColumnNumber() == bottomLaneMatch.getColumnNumber())
+						else
 						{
 							highestColumnValue = bottomLaneMatch.getColumnNumber() + (bottomLaneMatch.getHowManyClustersMatchConsistsOf() - 1);
 						}

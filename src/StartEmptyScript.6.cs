@@ -898,7 +898,7 @@ public partial class StartEmptyScript : MonoBehaviour {
                             }
                             
                         }
-                        else if (matchedIconType == clusterScript.getCurrentTopRightIconString())
+                        else if (matchedIconType == clusterScript.getCurrentTopRightIconString() || isMultiMatchingIconType(clusterScript.getCurrentTopRightIconString()))
                         {
                             matchedIcons++;
 
@@ -1088,7 +1088,7 @@ public partial class StartEmptyScript : MonoBehaviour {
                             }
                             
                         }
-                        else if (matchedIconType == clusterScript.getCurrentTopLeftIconString())
+                        else if (matchedIconType == clusterScript.getCurrentTopLeftIconString() || isMultiMatchingIconType(clusterScript.getCurrentTopLeftIconString()))
                         {
                             matchedIcons++;
 
@@ -1299,7 +1299,7 @@ public partial class StartEmptyScript : MonoBehaviour {
                                 }
                                 
                             }
-                            else if (matchedIconType == clusterScript.getCurrentBottomRightIconString())
+                            else if (matchedIconType == clusterScript.getCurrentBottomRightIconString() || isMultiMatchingIconType(clusterScript.getCurrentBottomRightIconString()))
                             {
                                 matchedIcons++;
                                 spareMultiChar = clusterScript.getCurrentBottomRightIconString();

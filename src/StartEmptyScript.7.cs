@@ -586,7 +586,7 @@ public partial class StartEmptyScript : MonoBehaviour {
                     foundMatches.Add(iconMatch);
                   }
                 }
-              } else if (currentIconName == clusterBlockScript.getCurrentTopRightIconString()) {
+              } else if (currentIconName == clusterBlockScript.getCurrentTopRightIconString() || isMultiMatchingIconType(clusterBlockScript.getCurrentTopRightIconString())) {
                 howManyIconsGotMatch++;
                   nextIconName = clusterBlockScript.getCurrentTopRightIconString();
                 // investigate if at the end

@@ -134,6 +134,69 @@ public class SpecialsTests : GameLevelTest
 		Assert.DoesNotContain("3", icons(0, 0));
 	}
 
+	/// <summary>
+	/// Two runs that end on the same block but start on different ones make one galaxy in the first
+	/// block of the span, which takes the span's other blocks and stays on the board.
+	/// </summary>
+	[Fact]
+	public void aGalaxyFromRunsThatEndOnTheSameBlockTakesTheWholeSpanUpAColumnAndAlongARow()
+	{
+		startRound();
+		placeBoardWithOneMove();
+		// Column 2: the left lane runs over rows 0 to 2, the right lane over rows 1 and 2.
+		place(2, 0, "A" + icon(5, 1) + icon(4, 0) + icon(5, 0));
+		place(2, 1, "AAAA");
+		place(2, 2, icon(4, 5) + icon(5, 5) + "AA");
+		ClusterBlockScript[] taken = { block(2, 1), block(2, 2) };
+		Assert.Equal(200, scoreOf(game().findMatches));
+		Assert.Equal("A" + icon(5, 1) + "3" + icon(5, 0), icons(2, 0));
+		Assert.All(taken, cluster => Assert.Equal(ClusterBlockScript.STATE_SHOWING_EFFECT, cluster.getCurrentState()));
+		settle();
+
+		placeBoardWithOneMove();
+		// Row 2: the lower lane runs over columns 0 to 2, the upper lane over columns 1 and 2.
+		place(0, 2, icon(0, 5) + icon(1, 5) + icon(0, 4) + "A");
+		place(1, 2, "AAAA");
+		place(2, 2, "A" + icon(5, 5) + "A" + icon(5, 4));
+		taken = new ClusterBlockScript[] { block(1, 2), block(2, 2) };
+		Assert.Equal(200, scoreOf(game().findMatches));
+		Assert.Equal(icon(0, 5) + icon(1, 5) + "3A", icons(0, 2));
+		Assert.All(taken, cluster => Assert.Equal(ClusterBlockScript.STATE_SHOWING_EFFECT, cluster.getCurrentState()));
+	}
+
+	/// <summary>
+	/// A wild icon that a block gives a lane as its second icon continues a run that came from the
+	/// blocks before, in each of the four lanes.
+	/// </summary>
+	[Fact]
+	public void aWildIconInABlocksSecondLaneSlotContinuesARunInEachLane()
+	{
+		startRound();
+		placeBoardWithOneMove();
+		// Row 1, lower lane: "A", "A" and a black hole at the bottom-right of block (2,1).
+		place(1, 1, icon(2, 3) + icon(3, 3) + icon(2, 2) + "A");
+		place(2, 1, icon(4, 3) + icon(5, 3) + "A1");
+		ClusterBlockScript[] around = { block(1, 1), block(3, 1), block(2, 0), block(2, 2) };
+		Assert.Equal(4 * 80, scoreOf(game().findMatches));
+		seconds(0.2f);
+		Assert.All(around, cluster => Assert.True(cluster == null));
+		settle();
+
+		placeBoardWithOneMove();
+		// A universal icon ends a run of three: up the right lane of column 0 at the top-right of
+		// block (0,4), up the left lane of column 2 at the top-left of block (2,2), and along the
+		// upper lane of row 0 at the top-right of block (2,0).
+		place(0, 3, icon(0, 7) + "A" + icon(0, 6) + icon(1, 6));
+		place(0, 4, icon(0, 9) + "4" + icon(0, 8) + "A");
+		place(2, 1, "A" + icon(5, 3) + icon(4, 2) + icon(5, 2));
+		place(2, 2, "4" + icon(5, 5) + "A" + icon(5, 4));
+		place(1, 0, icon(2, 1) + "A" + icon(2, 0) + icon(3, 0));
+		place(2, 0, "A4" + icon(4, 0) + icon(5, 0));
+		ClusterBlockScript[] taken = { block(0, 3), block(0, 4), block(2, 1), block(2, 2), block(1, 0), block(2, 0) };
+		Assert.Equal(3 * 80, scoreOf(game().findMatches));
+		Assert.All(taken, cluster => Assert.Equal(ClusterBlockScript.STATE_SHOWING_EFFECT, cluster.getCurrentState()));
+	}
+
 	[Fact]
 	public void aMatchedGalaxyTurnsEveryIconOfTheMatchedTypeIntoAUniversalIconAndScoresNothing()
 	{
