@@ -128,7 +128,7 @@ public static class Program
 				if (results.Count == 0) {
 					return "no script on " + target.name + " has " + words[2] + " with " + (words.Length - 3) + " arguments";
 				}
-				return "sent " + words[2] + " to " + target.name + string.Concat(results.Where(r => r != null).Select(r => "; it gave " + r));
+				return "sent " + words[2] + " to " + target.name + string.Concat(results.Where(r => r != null && !(r is System.Collections.IEnumerator)).Select(r => "; it gave " + r));
 			case "load":
 				int index;
 				if (int.TryParse(words[1], out index)) {

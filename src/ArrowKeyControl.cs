@@ -42,9 +42,10 @@ public class ArrowKeyControl : MonoBehaviour
         startAngle = 0;
 
         myTrans = transform;
-        // Seeds the running angle from the starting rotation; the stops assume it begins at a
-        // multiple of 5, otherwise no exact stop is ever hit.
+        // Seeds the running angle and the last stop from the starting rotation; the stops assume it
+        // begins at a quarter turn, otherwise no exact stop is ever hit.
         myRot = myTrans.rotation.eulerAngles;
+        startAngle = myRot.z;
 
         // If you need to assign sprite via script
         if (resourceName != string.Empty)

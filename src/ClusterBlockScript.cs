@@ -1106,12 +1106,13 @@ public class ClusterBlockScript : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// If a quarter turn is still animating, the drop is left to reportSpinningGoalReached, which
-	/// runs once the turn completes and the finger is up.
+	/// Only a press that OnMouseDown took up is let go. If a quarter turn is still animating, the
+	/// drop is left to reportSpinningGoalReached, which runs once the turn completes and the
+	/// finger is up.
 	/// </summary>
 	void OnMouseUp()
 	{
-		if(getClusterColumnScript().getStartEmptyScript().isUserAllowedToClickOnGameScreen())
+		if(getClusterColumnScript().getStartEmptyScript().isUserAllowedToClickOnGameScreen() && mUserFingerTouchingScreen)
 		{		
 			mUserFingerTouchingScreen = false;
 			if(!beganSpinning)

@@ -26,13 +26,11 @@ public class HSController : MonoBehaviour {
         StartCoroutine(PostScores(name, score));
     }
 
-    public void getScoreFunction ()
+    // remember to use StartCoroutine (or SendMessage) when calling this function!
+    public IEnumerator getScoreFunction ()
     {
         WWW scores = new WWW(highscoreURL);
-
-        while(!scores.isDone) {
-
-        }
+        yield return scores; // Wait until the download is done, while the game runs on
         
         if (scores.error != null) {
 			print("There was an error getting the high score: " + scores.error);

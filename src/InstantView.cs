@@ -126,9 +126,9 @@ public class InstantView
 				//between 0-4 returns 4-0
 				GameObject cluster = null;
 				ClusterBlockScript nextClusterScript;
-				// Scans from the highest index downwards and stops at the first cluster that is
-				// available, preparing to fall or falling. Index 0 is never checked.
-				for (int height=mHowManyRows-1; height>0 && !clusterAvailable; height--) {
+				// Scans from the highest index down to 0 and stops at the first cluster that is
+				// available, preparing to fall or falling.
+				for (int height=mHowManyRows-1; height>=0 && !clusterAvailable; height--) {
 					cluster = clusterColumn.getClusterAtHeightIndex (height);
 					if (cluster != null) {
 						nextClusterScript = (ClusterBlockScript)cluster.GetComponent ("ClusterBlockScript");

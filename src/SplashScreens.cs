@@ -17,9 +17,9 @@ public class SplashScreens : MonoBehaviour {
 	{
 		if (Time.time > timeForNextLevel ) 
 		{
-			// Compares against double the absolute time. Starting at 1 s with a display time of 3
-			// s, the switch point is 4 s and loading happens after 8 s.
-			if (Time.time < timeForNextLevel*2.0f ) //display an ad for a while
+			// The image is shown for the display time once more past the switch point. Starting at
+			// 1 s with a display time of 3 s, the switch point is 4 s and loading happens after 7 s.
+			if (Time.time < timeForNextLevel + timeToDisplayImage ) //display an ad for a while
 			{
 				GUI.DrawTexture(new Rect(0,0,Screen.width, Screen.height), imageToDisplay2);
 			}

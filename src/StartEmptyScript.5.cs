@@ -1437,7 +1437,7 @@ public partial class StartEmptyScript : MonoBehaviour
 						iconEffectToBuild = "galaxyLowerRight";
 					}
 					
-					scriptForBlockBeingReplaced.buildIconEffect(iconEffectToBuild);
+					possiblyPartlyDefunctNewCluster.buildIconEffect(iconEffectToBuild);
 				}
 			}
 		}

@@ -84,9 +84,9 @@ public partial class StartEmptyScript : MonoBehaviour {
                     }
 
 
-                    // The effect is built on the old block script, not on newReplacementCluster.
+                    // The effect is built on the new block, which keeps it until it is removed.
                     // An unrecognised position leaves effectName null and changes no icon.
-                    clusterScript.buildIconEffect(effectName);
+                    newReplacementCluster.buildIconEffect(effectName);
 
                     
                 }

@@ -35,14 +35,17 @@ public partial class StartEmptyScript : MonoBehaviour {
     Debug.Log ("internetScoreForMe: "+internetScoreForMe);
     Debug.Log ("mScore: "+mScore);
     if (internetScoreForMe < mScore) {
-      // The leaderboard is refreshed and shown only in the success callback. On failure nothing is
-      // shown and no local highscore is drawn in its place.
+      // The leaderboard is refreshed and shown only in the success callback. On failure the local
+      // highscore is drawn and saved in its place.
       FacebookManager.Instance.PostScore(mScore, delegate() {
         callGetFriendsFromFacebook();
         if (shouldShowFacebookHighScore) {
           showFacebookHighscore();
         }
       }, delegate(string reason) {
+        if (shouldShowFacebookHighScore) {
+          ShowLocalHighscore();
+        }
       });
     } else {
       if (shouldShowFacebookHighScore) {
@@ -81,8 +84,8 @@ public partial class StartEmptyScript : MonoBehaviour {
     // draws and saves it, and neither branch sorts it again.
     createNewHighscoreListWithCurrentScore(mScore);
     
-    // When logged in, only the social leaderboard is shown and the local top-five is not saved or
-    // drawn this round. The new score stays in memory only.
+    // When logged in, the social leaderboard is shown, and the local top-five is saved and drawn
+    // only if posting the score fails. Otherwise the new score stays in memory only.
     if (FacebookManager.Instance.LoggedIn) {
       sendScoreToFacebook(true);
     } else {

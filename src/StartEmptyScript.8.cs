@@ -323,15 +323,15 @@ public partial class StartEmptyScript : MonoBehaviour
                                     {
                                         clustersCollectiveTotalMatchIcons++;
                                     }
-                                    else if (cbs1.getCurrentTopRightIconString() == iconType)
+                                    if (cbs1.getCurrentTopRightIconString() == iconType)
                                     {
                                         clustersCollectiveTotalMatchIcons++;
                                     }
-                                    else if (cbs1.getCurrentBottomLeftIconString() == iconType)
+                                    if (cbs1.getCurrentBottomLeftIconString() == iconType)
                                     {
                                         clustersCollectiveTotalMatchIcons++;
                                     }
-                                    else if (cbs1.getCurrentBottomRightIconString() == iconType)
+                                    if (cbs1.getCurrentBottomRightIconString() == iconType)
                                     {
                                         clustersCollectiveTotalMatchIcons++;
                                     }

@@ -193,7 +193,7 @@ public class GUITouchScroll : MonoBehaviour
 			widthOfWindowRect = 270.0f;
 			heightOfWindowRect = 150.0f;
 			yTest = 1.45f;
-			widthOfBoxes = windowRect.size.x - 50f;
+			widthOfBoxes = widthOfWindowRect - 50f;
 			heightOfBoxes = 80f;
 		}
 		else if(GameObject.Find("GameCamera").camera.aspect < 0.76f && GameObject.Find("GameCamera").camera.aspect > 0.74f)
@@ -209,7 +209,7 @@ public class GUITouchScroll : MonoBehaviour
 			}
 			else
 			{
-				widthOfBoxes = windowRect.size.x - 50f;
+				widthOfBoxes = widthOfWindowRect - 50f;
 				heightOfBoxes = 80f;
 			}
 			
@@ -220,7 +220,7 @@ public class GUITouchScroll : MonoBehaviour
 			widthOfWindowRect = (Screen.width * 0.70f);
 			heightOfWindowRect = Screen.height / 3.5f;
 			yTest = 7.45f;
-			widthOfBoxes = windowRect.size.x - 50f;
+			widthOfBoxes = widthOfWindowRect - 50f;
 			heightOfBoxes = 80f;
 		}
 		
@@ -279,13 +279,12 @@ public class GUITouchScroll : MonoBehaviour
 		                           listSize.x,
 		                           listSize.y );
 		
-		// The content height is 80 px per friend plus 20 px. The friend count comes from the
-		// previous GUI pass, because it is updated below.
+		// The content height is one drawn row per friend plus 20 px. The friend count comes from
+		// the previous GUI pass, because it is updated below.
 		Rect childScrollRect = new Rect( 0,
 		                                0,
 		                                0,
-		                                // 80 = lineHeight för Bakgrundsrutan för varje namn och score som hämtas från Facebook
-		                                (nrOfFacebookFriendsGotten*80 + 20) ); // +20 för bottom padding
+		                                (nrOfFacebookFriendsGotten*windowRect.y / 6 + 20) ); // +20 för bottom padding
 		
 		scrollPosition = UnityEngine.GUI.BeginScrollView ( scrollRect,
 		                                     scrollPosition,
@@ -299,6 +298,9 @@ public class GUITouchScroll : MonoBehaviour
 		
 		
 		nrOfFacebookFriendsGotten = leaderboardEntries.Count;
+		// The flick's bounce and a touch's row count in these rows, as they are drawn below.
+		numRows = nrOfFacebookFriendsGotten;
+		rowSize.y = windowRect.y / 6;
 		
 		// Label -> background
 		Rect labelWithNameAndScore;
@@ -386,10 +388,12 @@ public class GUITouchScroll : MonoBehaviour
 	
 	int TouchToRowIndex(Vector2 touchPos)
 	{
-		// This flips the touch to a top-left origin, then adds the scroll and removes the margins.
-		// Dividing by the 35 px row height gives the row. For example, 105 px gives row 3.
+		// This flips the touch to a top-left origin, then adds the scroll and removes the window's
+		// top and the margins. Dividing by the drawn row height gives the row. For example, 105 px
+		// below the list's top with 35 px rows gives row 3.
 		float		offset		 = Screen.height - touchPos.y;
 		offset					+= scrollPosition.y;
+		offset					-= windowRect.y;
 		offset					-= windowMargin.y;
 		offset					-= listMargin.y;
 		

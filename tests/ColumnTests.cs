@@ -27,7 +27,7 @@ public class ColumnTests : GameLevelTest
 	}
 
 	[Fact]
-	public void aBlockWaitingInHeavenIsPressedAndReleasedWithoutAMatchSearch()
+	public void aBlockWaitingInHeavenIsPressedAndReleasedWithoutAMatchSearchAndABusyOneIsNotDropped()
 	{
 		startRound();
 		column(1).createClusterInHeaven();
@@ -39,6 +39,15 @@ public class ColumnTests : GameLevelTest
 
 		Assert.Empty(Engine.getErrors());
 		Assert.True(game().isUserAllowedToClickOnGameScreen());
+
+		// A block showing an effect is not picked up, so letting go does not drop it either.
+		ClusterBlockScript busy = block(1, 2);
+		busy.setCurrentState(ClusterBlockScript.STATE_SHOWING_EFFECT);
+		Engine.pressMouse(busy.gameObject, Engine.worldToScreenPoint(busy.transform.position));
+		frames(1);
+		Engine.releaseMouse();
+		frames(1);
+		Assert.Equal(ClusterBlockScript.STATE_SHOWING_EFFECT, busy.getCurrentState());
 	}
 
 	[Fact]
@@ -60,6 +69,17 @@ public class ColumnTests : GameLevelTest
 			Assert.NotEqual("HH", four.Substring(2, 2));
 			Assert.False(four[0] == 'H' && four[2] == 'H');
 		}
+
+		// With no other block of the column standing, the left side lines up with the top-left
+		// "H" of its bottom block.
+		place(1, 0, "H" + icon(3, 1) + icon(2, 0) + icon(3, 0));
+		for (int row = 1; row < 5; row++) {
+			block(1, row).setCurrentState(ClusterBlockScript.STATE_DEAD);
+		}
+		for (int i = 0; i < 300; i++) {
+			column(1).createClusterInHeaven();
+		}
+		Assert.All(waitingInHeaven(), drawn => Assert.False(icons(drawn)[0] == 'H' && icons(drawn)[2] == 'H'));
 	}
 
 	/// <summary>

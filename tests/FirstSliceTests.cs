@@ -4,7 +4,7 @@ using Xunit;
 public class SplashTests : GameTest
 {
 	[Fact]
-	public void splashDrawsItsImageUntilTwiceItsSwitchTimeAndThenAsksForLevelOne()
+	public void splashDrawsItsImageUntilItsDisplayTimePastItsSwitchTimeAndThenAsksForLevelOne()
 	{
 		load(Levels.SPLASH);
 		Assert.Contains("splashImage", Engine.getDrawings());
@@ -62,6 +62,16 @@ public class ArrowKeyTests : GameTest
 		Assert.Equal(0.0f, piece().transform.rotation.eulerAngles.z);
 		seconds(6.0f);
 		Assert.NotNull(find("Brick(Clone)"));
+
+		// A piece placed a quarter turn round stops at the next quarter turn.
+		Engine.loadLevel(Levels.ARROW_KEY_PIECE.ToString());
+		piece().transform.rotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, 90.0f));
+		frames(1);
+		Engine.setKey("left", true);
+		frames(1);
+		Engine.setKey("left", false);
+		frames(30);
+		Assert.Equal(180.0f, piece().transform.rotation.eulerAngles.z);
 	}
 }
 

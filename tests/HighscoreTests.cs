@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -124,10 +125,13 @@ public class HighscoreTests : GameTest
 			loadGameWithScoreServerAt(port);
 			highscores().postScoreFunction("Ann Lee", 1500);
 			highscores().postScoreFunction("Bo", 2500);
-			framesUntil(() => {
-				highscores().getScoreFunction();
-				return highscores().highScoreText.Split('\n').Length == 3;
-			});
+			using HttpClient http = new HttpClient();
+			framesUntil(() => http.GetStringAsync(highscores().highscoreURL).Result.Split('\n').Length == 3);
+
+			// The game runs on while the list is on its way.
+			Engine.sendMessage(find("hsController"), "getScoreFunction", new object[0]);
+			Assert.Equal(string.Empty, highscores().highScoreText);
+			framesUntil(() => highscores().highScoreText != string.Empty);
 			Assert.Equal("Bo 2500\nAnn Lee 1500\n", highscores().highScoreText);
 		}
 		finally {
@@ -141,7 +145,11 @@ public class HighscoreTests : GameTest
 		loadGameWithScoreServerAt(freePort());
 		highscores().highScoreText = "Bo 2500\n";
 
-		Assert.Contains("There was an error getting the high score: ", Seen.printed(() => highscores().getScoreFunction()));
+		string getting = Seen.printed(() => {
+			Engine.sendMessage(find("hsController"), "getScoreFunction", new object[0]);
+			framesUntil(() => Seen.printedSoFar().Contains("error getting"));
+		});
+		Assert.Contains("There was an error getting the high score: ", getting);
 		Assert.Equal("Bo 2500\n", highscores().highScoreText);
 		string posting = Seen.printed(() => {
 			highscores().postScoreFunction("Bo", 100);

@@ -246,6 +246,15 @@ public class RoundEndTests : GameLevelTest
 		frames(1);
 		Assert.Equal(30.0f, ((Vector2)scrollPosition.GetValue(leaderboard())).y);
 
+		// A flick over a list longer than its window coasts on, slowing down.
+		for (int i = 0; i < 9; i++) {
+			leaderboard().getLeaderboardEntries().Add(new Facebook.LeaderboardEntry { Id = "friend" + i, Name = "Friend", Score = i });
+		}
+		frames(1);
+		Engine.touch(TouchPhase.Ended, new Vector2(320.0f, 480.0f), new Vector2(0.0f, 30.0f));
+		float[] coasted = Enumerable.Range(0, 6).Select(i => { frames(1); return ((Vector2)scrollPosition.GetValue(leaderboard())).y; }).ToArray();
+		Assert.All(coasted.Zip(coasted.Skip(1)), step => Assert.True(step.Second > step.First));
+
 		click("gameOverRestartButton");
 		Assert.False(leaderboard().showFacebookHighscore);
 	}

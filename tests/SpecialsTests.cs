@@ -227,14 +227,14 @@ public class SpecialsTests : GameLevelTest
 
 		placeBoardWithOneMove();
 		// "A", supernova, "A" along row 1 (2 "A"s * 20 * 2 blocks), and three blocks elsewhere with
-		// one "A" each (3 icons * 20 * 3 blocks).
+		// four "A"s, two in one block (4 icons * 20 * 3 blocks).
 		place(0, 1, icon(0, 3) + icon(1, 3) + icon(0, 2) + "A");
 		place(1, 1, icon(2, 3) + icon(3, 3) + "2A");
-		place(3, 3, "A" + icon(7, 7) + icon(6, 6) + icon(7, 6));
+		place(3, 3, "A" + icon(7, 7) + icon(6, 6) + "A");
 		place(0, 4, "A" + icon(1, 9) + icon(0, 8) + icon(1, 8));
 		place(2, 4, icon(4, 9) + icon(5, 9) + icon(4, 8) + "A");
 		ClusterBlockScript[] far = { block(3, 3), block(0, 4), block(2, 4) };
-		Assert.Equal(80 + 180, scoreOf(game().findMatches));
+		Assert.Equal(80 + 240, scoreOf(game().findMatches));
 		seconds(0.2f);
 		Assert.All(far, cluster => Assert.True(cluster == null));
 	}

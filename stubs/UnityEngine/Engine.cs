@@ -214,7 +214,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Calls the method, whatever its access, on each behaviour of the object that has it with
-		/// that many parameters; returns what each call gave back.
+		/// that many parameters; returns what each call gave back. A coroutine method is started,
+		/// as Unity's SendMessage does.
 		/// </summary>
 		public static List<object> sendMessage(GameObject go, string methodName, object[] args)
 		{
@@ -222,7 +223,11 @@ namespace UnityEngine
 			foreach (Component component in new List<Component>(go.mComponents)) {
 				MethodInfo method = findMethod(component.GetType(), methodName, args.Length);
 				if (component is MonoBehaviour && method != null) {
-					results.Add(call(() => method.Invoke(component, convert(method, args)), component.GetType().Name + "." + methodName));
+					object result = call(() => method.Invoke(component, convert(method, args)), component.GetType().Name + "." + methodName);
+					if (result is IEnumerator) {
+						((MonoBehaviour)component).StartCoroutine((IEnumerator)result);
+					}
+					results.Add(result);
 				}
 			}
 			return results;
