@@ -398,7 +398,7 @@ public class GUITouchScroll : MonoBehaviour
 		offset					-= listMargin.y;
 		
 		int index				 = (int)( offset / rowSize.y );
-		index					 = Mathf.Min(index, numRows);
+		index					 = Mathf.Min(index, numRows - 1);
 		
 		return index;
 	}
