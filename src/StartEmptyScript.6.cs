@@ -84,7 +84,7 @@ public partial class StartEmptyScript : MonoBehaviour {
                     }
 
 
-                    // The effect is built on the new block, which keeps it until it is removed.
+                    // The effect is built on the new block, which stands where the old one stood.
                     // An unrecognised position leaves effectName null and changes no icon.
                     newReplacementCluster.buildIconEffect(effectName);
 
