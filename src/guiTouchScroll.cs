@@ -279,12 +279,12 @@ public class GUITouchScroll : MonoBehaviour
 		                           listSize.x,
 		                           listSize.y );
 		
-		// The content height is one drawn row per friend plus 20 px. The friend count comes from
-		// the previous GUI pass, because it is updated below.
+		// The content height is one drawn row per friend plus 20 px. The friend count and the row
+		// height come from the previous GUI pass, because they are updated below.
 		Rect childScrollRect = new Rect( 0,
 		                                0,
 		                                0,
-		                                (nrOfFacebookFriendsGotten*windowRect.y / 6 + 20) ); // +20 för bottom padding
+		                                (nrOfFacebookFriendsGotten*rowSize.y + 20) ); // +20 för bottom padding
 		
 		scrollPosition = UnityEngine.GUI.BeginScrollView ( scrollRect,
 		                                     scrollPosition,
