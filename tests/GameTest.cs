@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,8 +10,8 @@ using Xunit;
 
 /// <summary>
 /// Each test starts the player afresh, with empty player preferences in a folder of its own, the
-/// Facebook stand-in logged out and the blocks' shared pause flag down, and builds its levels as
-/// the start program does. Frames run at 60 a second of game time. No
+/// Facebook stand-in logged out, the blocks' shared pause flag down and the engine's draws seeded,
+/// and builds its levels as the start program does. Frames run at 60 a second of game time. No
 /// script may have thrown by the end of a test.
 /// </summary>
 public abstract class GameTest : IDisposable
@@ -24,6 +25,9 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.DeleteAll();
 		FacebookManager.Instance.Logout();
 		ClusterBlockScript.gameIsPaused = false;
+		// The engine's draws start from one seed in every test, so that new blocks come out the
+		// same each run and no test rests on a lucky board.
+		typeof(UnityEngine.Random).GetField("mGenerator", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Random(1));
 		Levels.register();
 	}
 
