@@ -898,7 +898,7 @@ public class ClusterBlockScript : MonoBehaviour {
 		}
 		// The state must go back to STATE_AVAILABLE before the column is told, so the block can be
 		// picked up again.
-		setCurrentState(ClusterBlockScript.STATE_AVAILABLE);
+		setCurrentState(STATE_AVAILABLE);
 		getClusterColumnScript().userFinishedRotatingCluster(this);
 	}
 
@@ -1763,7 +1763,7 @@ public class ClusterBlockScript : MonoBehaviour {
 		{
 			getClusterColumnScript().getStartEmptyScript().createBlackHoleEightColumnExplosion(this);
 		}
-		setCurrentState(ClusterBlockScript.STATE_SHOWING_EFFECT);
+		setCurrentState(STATE_SHOWING_EFFECT);
 		float timeToWait = getClusterColumnScript().getStartEmptyScript().getTimeToWaitForMatchingEffect();
 		yield return new WaitForSeconds(timeToWait);
 		setCurrentState(STATE_DEAD);
