@@ -1633,8 +1633,7 @@ public class ClusterBlockScript : MonoBehaviour {
 	/// </summary>
 	public string getCurrentTopLineString()
 	{
-		string topLineString = mCurrentCluster[1]+mCurrentCluster[0];
-		return topLineString;
+		return mCurrentCluster[1]+mCurrentCluster[0];
 	}
 				
 	/// <summary>
@@ -1642,32 +1641,27 @@ public class ClusterBlockScript : MonoBehaviour {
 	/// </summary>
 	public string getCurrentBottomLineString()
 	{
-		string bottomLineString = mCurrentCluster[2]+mCurrentCluster[3];
-		return bottomLineString;
+		return mCurrentCluster[2]+mCurrentCluster[3];
 	}
 				
 	public string getCurrentTopLeftIconString()
 	{
-		string thisIconString = mCurrentCluster[1];
-		return thisIconString;
+		return mCurrentCluster[1];
 	}
 				
 	public string getCurrentTopRightIconString()
 	{
-		string thisIconString = mCurrentCluster[0];
-		return thisIconString;
+		return mCurrentCluster[0];
 	}
 				
 	public string getCurrentBottomLeftIconString()
 	{
-		string thisIconString = mCurrentCluster[2];
-		return thisIconString;
+		return mCurrentCluster[2];
 	}
 				
 	public string getCurrentBottomRightIconString()
 	{
-		string thisIconString = mCurrentCluster[3];
-		return thisIconString;
+		return mCurrentCluster[3];
 	}
 	
 	public void printCluster()
