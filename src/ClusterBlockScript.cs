@@ -256,27 +256,27 @@ public class ClusterBlockScript : MonoBehaviour {
 			fourPositions = getNewArrayWithoutElementAtPosition(randomIndexTwo, fourPositions);
 							
 			int remainPosIndex = getRandomNumber(0, fourPositions.Length-1);
-			int posThree = int.Parse(fourPositions[remainPosIndex]);
+			int pos3 = int.Parse(fourPositions[remainPosIndex]);
 			repeatedIcon = selectRandomIconFromSubset(miniSubset);
-			fourIcons[posThree] = repeatedIcon;
+			fourIcons[pos3] = repeatedIcon;
 			fourPositions = getNewArrayWithoutElementAtPosition(remainPosIndex, fourPositions);
 							
-			int lastPosIndex = int.Parse(fourPositions[0]);
+			int pos4 = int.Parse(fourPositions[0]);
 			repeatedIcon = selectRandomIconFromSubset(miniSubset);
-			fourIcons[lastPosIndex] = repeatedIcon;
+			fourIcons[pos4] = repeatedIcon;
 			fourPositions = getNewArrayWithoutElementAtPosition(0, fourPositions);
 		}
 		else if(iconFormationType == "SolidClusterThreeSameIcons")
 		{			
 			string firstIcon = selectRandomIconFromSubset(miniSubset);
 			string alternateIcon = null;
-			bool looking = false;
-			while(!looking)
+			bool found = false;
+			while(!found)
 			{
 				alternateIcon = selectRandomIconFromSubset(miniSubset);
 				if(alternateIcon != firstIcon)
 				{
-					looking = true;
+					found = true;
 				}
 			}
 			int alternateSpotIndex = getRandomNumber(0, 3);
@@ -1023,16 +1023,16 @@ public class ClusterBlockScript : MonoBehaviour {
 	void getRotatingDirection(Vector3 newDirection)
 	{
 		Vector3 normal = Vector3.Cross(newDirection, mStartPointFromCenter);
-		int i = normal.z < 0 ? -1 : 1;			
+		int sign = normal.z < 0 ? -1 : 1;			
 		// Smaller movements are ignored, so a jittery tap does not rotate the block.
 		if(Vector3.Angle(newDirection, mStartPointFromCenter) > 20)
 		{
 			mStartPointFromCenter = newDirection;
-			if (i < 0) 
+			if (sign < 0) 
 			{
 				mDirection = 5.0f; 
 			}
-			else if (i > 0) 
+			else if (sign > 0) 
 			{
 				mDirection = -5.0f; 
 			}
@@ -1094,11 +1094,11 @@ public class ClusterBlockScript : MonoBehaviour {
 		{
 			if(mUserFingerTouchingScreen)
 			{
-				Vector3 worldStartPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, 
+				Vector3 worldTouchPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, 
 				                                                                     Input.mousePosition.y, 
 				                                                                     Camera.main.nearClipPlane));
-				float mouseLocationX = worldStartPoint.x - transform.localPosition.x;
-				float mouseLocationY = worldStartPoint.y - transform.localPosition.y;
+				float mouseLocationX = worldTouchPoint.x - transform.localPosition.x;
+				float mouseLocationY = worldTouchPoint.y - transform.localPosition.y;
 				Vector3 latestMouseDraggingPoint = new Vector3(mouseLocationX, mouseLocationY, 0.0f);
 				getRotatingDirection(latestMouseDraggingPoint);
 			}
