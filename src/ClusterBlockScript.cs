@@ -185,7 +185,7 @@ public class ClusterBlockScript : MonoBehaviour {
 				
 	/// <summary>
 	/// Returns a copy that is one element shorter, keeping the original order. The index must be
-	/// within range, or the copy keeps its last slot null.
+	/// within range, or copying overruns the shorter array and throws.
 	/// </summary>
 	string[] getNewArrayWithoutElementAtPosition(int elementPositionToBeRemoved,   string[] elementsToOperateOn)
 	{
