@@ -137,10 +137,10 @@ public class GUISceneScript : MonoBehaviour {
 	
 	public void initializeFacebook () {
 		
-		FacebookManager modifiedFacebookReference = FacebookManager.Instance;
+		FacebookManager facebookManager = FacebookManager.Instance;
 		
-		if (!modifiedFacebookReference.InitCalled) {
-        	modifiedFacebookReference.Initialize (delegate {
+		if (!facebookManager.InitCalled) {
+        	facebookManager.Initialize (delegate {
         	});
     	}		
 	}
@@ -852,9 +852,9 @@ public class GUISceneScript : MonoBehaviour {
 	}
 	
 	public void giveBackPowerupCredits (PowerupDragScript droppedPowerup) {
-		int back = droppedPowerup.getPowerupCost ();
-		Debug.Log ("powerupCost to give back = " + (back));
-		mStoredCredits += back;
+		int powerupCost = droppedPowerup.getPowerupCost ();
+		Debug.Log ("powerupCost to give back = " + powerupCost);
+		mStoredCredits += powerupCost;
 		updateStoredCreditsOnScreen ();
 	}
 	
@@ -915,8 +915,7 @@ public class GUISceneScript : MonoBehaviour {
 	}
 	
 	public void leftPowerupDrop (PowerupDragScript droppedPowerup) {
-		int a = droppedPowerup.getPowerupCost ();
-		mStoredCredits -= a;
+		mStoredCredits -= droppedPowerup.getPowerupCost ();
 		updateStoredCreditsOnScreen ();
 		if (mPowerupInLeftDropZone != null) {
 			mPowerupInLeftDropZone.goBackHome ();
@@ -926,8 +925,7 @@ public class GUISceneScript : MonoBehaviour {
 	}
 	
 	public void rightPowerupDrop (PowerupDragScript droppedPowerup) {
-		int a = droppedPowerup.getPowerupCost ();
-		mStoredCredits -= a;
+		mStoredCredits -= droppedPowerup.getPowerupCost ();
 		updateStoredCreditsOnScreen ();
 		if (mPowerupInRightDropZone != null) {
 			mPowerupInRightDropZone.goBackHome ();
