@@ -1288,7 +1288,7 @@ public class GUISceneScript : MonoBehaviour {
 		playMenuClickEffect ();
 	}
 	
-	public void showYesNoButtons () {
+	public void resetGameButtonClicked () {
 		PlayerPrefs.SetInt ("totalScore", 0);
 		PlayerPrefs.Save ();
 		

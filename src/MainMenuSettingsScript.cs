@@ -51,7 +51,7 @@ public class MainMenuSettingsScript : MonoBehaviour {
 				mGUISceneScript.backButtonClicked();
 			}
 			else if(buttonName=="resetGame"){
-				mGUISceneScript.showYesNoButtons();
+				mGUISceneScript.resetGameButtonClicked();
 			}
 			else if(buttonName=="soundOn"){
 				mGUISceneScript.soundOnButtonClicked();
