@@ -44,7 +44,7 @@ public class GUITouchScroll : MonoBehaviour
 	private bool		initializeFriendListDone = false;
 	private List<LeaderboardEntry> leaderboardEntries;
 	
-	private string		name			 = null;
+	private string		playerName		 = null;
 	private int			score			 = 0;
 	
 	private Texture2D	picture			 = null;
@@ -265,7 +265,7 @@ public class GUITouchScroll : MonoBehaviour
 				listSize	 = new Vector2( windowRect.width - ( 2 * listMargin.x ),
 				                            windowRect.height - ( 2 * listMargin.y ) );
 				
-				UnityEngine.GUI.Window( 0, windowRect, DoWindow, string.Empty );
+				GUI.Window( 0, windowRect, DoWindow, string.Empty );
 			}
 		}
 	}
@@ -286,7 +286,7 @@ public class GUITouchScroll : MonoBehaviour
 		                                0,
 		                                (nrOfFacebookFriendsGotten*rowSize.y + 20) ); // +20 för bottom padding
 		
-		scrollPosition = UnityEngine.GUI.BeginScrollView ( scrollRect,
+		scrollPosition = GUI.BeginScrollView ( scrollRect,
 		                                     scrollPosition,
 		                                     childScrollRect,
 		                                     false,
@@ -294,7 +294,7 @@ public class GUITouchScroll : MonoBehaviour
 		                                    );
 		
 		
-		GUIContent content = new GUIContent ("\t\t" + name + "\n" + "\t\t" + score, picture);
+		GUIContent content = new GUIContent ("\t\t" + playerName + "\n" + "\t\t" + score, picture);
 		
 		
 		nrOfFacebookFriendsGotten = leaderboardEntries.Count;
@@ -319,12 +319,12 @@ public class GUITouchScroll : MonoBehaviour
 			labelWithNameAndScore.center = new Vector2(windowRect.width / 2, labelWithNameAndScore.center.y);
 
 			//Tabellbakgrunden för varje användare!
-			UnityEngine.GUI.Box ( labelWithNameAndScore,
+			GUI.Box ( labelWithNameAndScore,
 			         content,
 			         guiStyle
 			       );
 			}
-		UnityEngine.GUI.EndScrollView ();
+		GUI.EndScrollView ();
 	}
 	
 	//---End of Scroll list
@@ -406,13 +406,13 @@ public class GUITouchScroll : MonoBehaviour
 	bool IsTouchInsideList(Vector2 touchPos)
 	{
 		// Touch y counts from the bottom, but GUI rects count from the top.
-		Vector2 touchPos2 = new Vector2( touchPos.x,
+		Vector2 guiTouchPos = new Vector2( touchPos.x,
 		                                 Screen.height - touchPos.y );
 		bool isTouchInside = new Rect( listMargin.x + windowRect.x,
 		                              listMargin.y + windowRect.y,
 		                              listSize.x,
 		                              listSize.y )
-			.Contains( touchPos2 );
+			.Contains( guiTouchPos );
 		
 		return isTouchInside;
 	}
@@ -422,13 +422,13 @@ public class GUITouchScroll : MonoBehaviour
 	{
 		// Positions and sizes are scaled from an 800x600 layout. For example, a 400x300 rect on a
 		// 1600x1200 screen becomes 800x600.
-		float FilScaleX = _rect.width / 800;
-		float NewSizeX = FilScaleX * Screen.width;
-		float FilScaleY	= _rect.height / 600;
-		float NewsizeY = FilScaleY * Screen.height;
-		float FilPosX = _rect.x / 800 * Screen.width;
-		float FilPosY = _rect.y / 600 * Screen.height;
+		float scaleX = _rect.width / 800;
+		float newSizeX = scaleX * Screen.width;
+		float scaleY	= _rect.height / 600;
+		float newSizeY = scaleY * Screen.height;
+		float newPosX = _rect.x / 800 * Screen.width;
+		float newPosY = _rect.y / 600 * Screen.height;
 		
-		return new Rect(FilPosX, FilPosY, NewSizeX, NewsizeY);
+		return new Rect(newPosX, newPosY, newSizeX, newSizeY);
 	}
 }
