@@ -353,7 +353,7 @@ public partial class StartEmptyScript : MonoBehaviour
     private void showExplosionEffectOnAllClusterIcons()
     {
         // 1) get column
-        GameObject lCluster;
+        GameObject lClusterColumn;
         ClusterColumnScript lClusterColumnScript;
         GameObject lClusterBlock;
         ClusterBlockScript lClusterBlockScript;
@@ -361,8 +361,8 @@ public partial class StartEmptyScript : MonoBehaviour
         // clusters that exist.
         for (int j = 0; j < mClusterColumns.Length; j++)
         {
-            lCluster = mClusterColumns[j];
-            lClusterColumnScript = (ClusterColumnScript)lCluster.GetComponent("ClusterColumnScript");
+            lClusterColumn = mClusterColumns[j];
+            lClusterColumnScript = (ClusterColumnScript)lClusterColumn.GetComponent("ClusterColumnScript");
             if (lClusterColumnScript != null)
             {
                 // 2) get clusters in each column
@@ -447,7 +447,6 @@ public partial class StartEmptyScript : MonoBehaviour
             ClusterColumnScript lClusterColumn3;
             ClusterBlockScript lClusterBlock2;
             int lColToCheck;
-            int lRowToCheck;
             for (int c = 0; !lFound && c < mClusterColumns.Length; c++)
             { // move left to right
                 lColumn = mClusterColumns[c];
@@ -597,12 +596,12 @@ public partial class StartEmptyScript : MonoBehaviour
                                 if (!lFound && i < lClusterColumnScript.getHowManyRowsColumnHas() - 1)
                                 { // not last cluster
                                     lColToCheck = c;
-                                    int lRowToCheck1 = i + 1;
+                                    int lRowToCheck = i + 1;
                                     lColumn2 = mClusterColumns[lColToCheck];
                                     lClusterColumn3 = (ClusterColumnScript)lColumn2.GetComponent("ClusterColumnScript");
                                     if (lClusterColumn2 != null)
                                     {
-                                        GameObject lClusterBlockFromNextClusterColumn = lClusterColumn3.getClusterAtHeightIndex(lRowToCheck1);
+                                        GameObject lClusterBlockFromNextClusterColumn = lClusterColumn3.getClusterAtHeightIndex(lRowToCheck);
                                         if (lClusterBlockFromNextClusterColumn != null)
                                         {
                                             lClusterBlock2 = (ClusterBlockScript)lClusterBlockFromNextClusterColumn.GetComponent("ClusterBlockScript");
@@ -622,12 +621,12 @@ public partial class StartEmptyScript : MonoBehaviour
                                 if (!lFound && i > 0)
                                 { // not first = visible top
                                     lColToCheck = c;
-                                    int lRowToCheck1 = i - 1;
+                                    int lRowToCheck = i - 1;
                                     lColumn2 = mClusterColumns[lColToCheck];
                                     lClusterColumn3 = (ClusterColumnScript)lColumn2.GetComponent("ClusterColumnScript");
                                     if (lClusterColumn2 != null)
                                     {
-                                        GameObject lClusterBlockFromNextClusterColumn = lClusterColumn3.getClusterAtHeightIndex(lRowToCheck1);
+                                        GameObject lClusterBlockFromNextClusterColumn = lClusterColumn3.getClusterAtHeightIndex(lRowToCheck);
                                         if (lClusterBlockFromNextClusterColumn != null)
                                         {
                                             lClusterBlock2 = (ClusterBlockScript)lClusterBlockFromNextClusterColumn.GetComponent("ClusterBlockScript");
@@ -658,12 +657,12 @@ public partial class StartEmptyScript : MonoBehaviour
                                 if (!lFound && i < lClusterColumnScript.getHowManyRowsColumnHas() - 1)
                                 { // not last cluster
                                     lColToCheck = c;
-                                    int lRowToCheck1 = i + 1;
+                                    int lRowToCheck = i + 1;
                                     lColumn2 = mClusterColumns[lColToCheck];
                                     lClusterColumn3 = (ClusterColumnScript)lColumn2.GetComponent("ClusterColumnScript");
                                     if (lClusterColumn2 != null)
                                     {
-                                        GameObject lClusterBlockFromNextClusterColumn = lClusterColumn3.getClusterAtHeightIndex(lRowToCheck1);
+                                        GameObject lClusterBlockFromNextClusterColumn = lClusterColumn3.getClusterAtHeightIndex(lRowToCheck);
                                         if (lClusterBlockFromNextClusterColumn != null)
                                         {
                                             lClusterBlock2 = (ClusterBlockScript)lClusterBlockFromNextClusterColumn.GetComponent("ClusterBlockScript");
@@ -683,12 +682,12 @@ public partial class StartEmptyScript : MonoBehaviour
                                 if (!lFound && i > 0)
                                 { // not first = visible top
                                     lColToCheck = c;
-                                    int lRowToCheck1 = i - 1;
+                                    int lRowToCheck = i - 1;
                                     lColumn2 = mClusterColumns[lColToCheck];
                                     lClusterColumn3 = (ClusterColumnScript)lColumn2.GetComponent("ClusterColumnScript");
                                     if (lClusterColumn2 != null)
                                     {
-                                        GameObject lClusterBlockFromNextClusterColumn = lClusterColumn3.getClusterAtHeightIndex(lRowToCheck1);
+                                        GameObject lClusterBlockFromNextClusterColumn = lClusterColumn3.getClusterAtHeightIndex(lRowToCheck);
                                         if (lClusterBlockFromNextClusterColumn != null)
                                         {
                                             lClusterBlock2 = (ClusterBlockScript)lClusterBlockFromNextClusterColumn.GetComponent("ClusterBlockScript");
@@ -792,7 +791,7 @@ public partial class StartEmptyScript : MonoBehaviour
     {
         // Each character is its own instantiated sprite; the caller owns the returned list and
         // must destroy these objects before drawing new text, or they pile up.
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> lList = new List<GameObject>();
         String lPrefab;
         float lCurrentOutputXPosition = xPos; // [WRITE TEXT] - This (xPos) is now treated as the starting XPosition of the text to be displayed. This is necessary when using commas (TotalScore). The x-values of the characters are then decreased to account for this. PLEASE UPDATE ANYWHERE THAT CALLS THIS FUNCTION SO THAT THE LAST CHARACTER IS PLACED FURTHER LEFT FROM THAT X-COORDINATE
         int lCurrentLocation = 0;
@@ -816,7 +815,7 @@ public partial class StartEmptyScript : MonoBehaviour
 
                     lCharacter.transform.localScale = new Vector3(scaleAmount, scaleAmount, 0.0f);
                     lCharacter.renderer.sortingLayerName = "TextSortingLayer";
-                    list.Add(lCharacter);
+                    lList.Add(lCharacter);
                     // Moves back right by 0.03 times scale after a comma, so the comma overlaps
                     // slightly and sits close to the next digit.
                     lCurrentOutputXPosition = lCurrentOutputXPosition + 0.03f * scaleAmount;
@@ -840,7 +839,7 @@ public partial class StartEmptyScript : MonoBehaviour
                     lCharacter = (GameObject)Instantiate(Resources.Load(lPrefab), new Vector3(lCurrentOutputXPosition, yPos + getHeightCompensation(lPrefab) * scaleAmount, 0.0f), Quaternion.identity);
                     lCharacter.transform.localScale = new Vector3(scaleAmount, scaleAmount, 0.0f);
                     lCharacter.renderer.sortingLayerName = "TextSortingLayer";
-                    list.Add(lCharacter);
+                    lList.Add(lCharacter);
                     lCurrentOutputXPosition -= distanceBetweenNumbers * scaleAmount;
                 }
                 else
@@ -874,7 +873,7 @@ public partial class StartEmptyScript : MonoBehaviour
                     // Left-aligned text uses LevelLayer while right-aligned text uses
                     // TextSortingLayer, so the two draw at different depths.
                     lCharacter.renderer.sortingLayerName = "LevelLayer";
-                    list.Add(lCharacter);
+                    lList.Add(lCharacter);
                     lCurrentOutputXPosition = lCurrentOutputXPosition + distanceBetweenNumbers * scaleAmount;
                 }
                 else
@@ -885,7 +884,7 @@ public partial class StartEmptyScript : MonoBehaviour
                 lCurrentLocation++;
             }
         }
-        return list;
+        return lList;
     }
     
     /// <summary>
