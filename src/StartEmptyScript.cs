@@ -432,13 +432,13 @@ public partial class StartEmptyScript : MonoBehaviour
         GameObject lClusterColumn = mClusterColumns[0];
         ClusterColumnScript lClusterColumnScript = (ClusterColumnScript)lClusterColumn.GetComponent("ClusterColumnScript");
 
-        // starts on [0], which is the visible top.
+        // starts on [0], which is the bottom row.
         bool lFound = false;
-        // Scans row by row across all columns, so the first hit is the highest row with a usable
+        // Scans row by row across all columns, so the first hit is the lowest row with a usable
         // pair, leftmost column first; every later check is guarded by lFound, so only the first
         // match found is returned.
         for (int i = 0; !lFound && i < lClusterColumnScript.getHowManyRowsColumnHas(); i++)
-        { // move top to bottom
+        { // move bottom to top
             GameObject lColumn;
             ClusterColumnScript lClusterColumn2;
             ClusterBlockScript lClusterBlock1;
@@ -592,7 +592,7 @@ public partial class StartEmptyScript : MonoBehaviour
                                 // bottom-left -> to match
                                 lMatchThisIcon = lClusterBlock1.getCurrentTopLeftIconString();
                                 // LOOK FOR ANOTHER !!
-                                // A) below (on top-left)
+                                // A) above (on top-left)
                                 if (!lFound && i < lClusterColumnScript.getHowManyRowsColumnHas() - 1)
                                 { // not last cluster
                                     lColToCheck = c;
@@ -617,9 +617,9 @@ public partial class StartEmptyScript : MonoBehaviour
                                         }
                                     }
                                 }
-                                // B) above (on bottom-left)
+                                // B) below (on bottom-left)
                                 if (!lFound && i > 0)
-                                { // not first = visible top
+                                { // not first = bottom row
                                     lColToCheck = c;
                                     int lRowToCheck = i - 1;
                                     lColumn2 = mClusterColumns[lColToCheck];
@@ -653,7 +653,7 @@ public partial class StartEmptyScript : MonoBehaviour
                                 // bottom-right
                                 lMatchThisIcon = lClusterBlock1.getCurrentTopRightIconString();
                                 // LOOK FOR ANOTHER !!
-                                // A) below (on top-right)
+                                // A) above (on top-right)
                                 if (!lFound && i < lClusterColumnScript.getHowManyRowsColumnHas() - 1)
                                 { // not last cluster
                                     lColToCheck = c;
@@ -678,9 +678,9 @@ public partial class StartEmptyScript : MonoBehaviour
                                         }
                                     }
                                 }
-                                // B) above (on bottom-right)
+                                // B) below (on bottom-right)
                                 if (!lFound && i > 0)
-                                { // not first = visible top
+                                { // not first = bottom row
                                     lColToCheck = c;
                                     int lRowToCheck = i - 1;
                                     lColumn2 = mClusterColumns[lColToCheck];
