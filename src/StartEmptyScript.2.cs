@@ -351,15 +351,15 @@ public partial class StartEmptyScript : MonoBehaviour
 
             backgroundName = "backgroundImages/background" + backgroundNumber;
 
-            Texture2D texture5 = Resources.Load(backgroundName) as Texture2D;
+            Texture2D backgroundTexture = Resources.Load(backgroundName) as Texture2D;
             Sprite newSprite = new Sprite();
             // The rectangle needs the texture to be at least 1024 by 800 pixels. At 100 pixels per
             // unit the sprite is 10.24 by 8 units, and 2.12 times that on screen, about 21.7 by
             // 17. The pivot is at the lower left, so the position set below is the corner of the
             // image.
-            newSprite = Sprite.Create(texture5, new Rect(0, 0, 1024, 800), new Vector2(0, 0), 100);
+            newSprite = Sprite.Create(backgroundTexture, new Rect(0, 0, 1024, 800), new Vector2(0, 0), 100);
 
-            GameObject emptyObjectToHoldSpriteRederer = new GameObject();
+            GameObject emptyObjectToHoldSpriteRenderer = new GameObject();
 
             SpriteRenderer newSpriteRenderer = mGameBackgroundImage.GetComponent<SpriteRenderer>();
             newSpriteRenderer.sprite = newSprite;
