@@ -363,14 +363,14 @@ public partial class StartEmptyScript : MonoBehaviour {
 		GameObject tempGO = null;
 		ClusterBlockScript tempCBS = null;
 
-		ClusterColumnScript columnSidewayCCSass = null;
-		ClusterBlockScript clusterSidewayCBS;
-		clusterSidewayCBS = null;
+		ClusterColumnScript columnLeftCCS = null;
+		ClusterBlockScript belowCBS;
+		belowCBS = null;
 
 		for(int i=0;i<mClusterColumns.Length;i++) {
 			// Row 0 of each column has no previous-row neighbour, and column 0 has no left column.
 			// Passing null skips those checks.
-			clusterSidewayCBS = null;
+			belowCBS = null;
 			tempGO = mClusterColumns[i];
 			tempCCS = (ClusterColumnScript)tempGO.GetComponent("ClusterColumnScript");
 			GameObject tempA = null;
@@ -383,8 +383,8 @@ public partial class StartEmptyScript : MonoBehaviour {
 
 				// get cluster from column on the left so iconBL of this column is iconTL on the left => no duplicate combinations on diagonal:
 				ClusterBlockScript columnLeftCBS = null;
-				if(columnSidewayCCSass != null) {
-					GameObject tempAC = columnSidewayCCSass.getClusterAtHeightIndex(j);
+				if(columnLeftCCS != null) {
+					GameObject tempAC = columnLeftCCS.getClusterAtHeightIndex(j);
 					// The left column may have an empty slot at this row, which also skips the
 					// left-side checks.
 					if(tempAC != null) {
@@ -392,7 +392,7 @@ public partial class StartEmptyScript : MonoBehaviour {
 					}
 				}
 
-				tempArray = generateFourNonMatchIcons(tempACBS,columnLeftCBS,clusterSidewayCBS);
+				tempArray = generateFourNonMatchIcons(tempACBS,columnLeftCBS,belowCBS);
 
 				if(tempArray != null) {
 					// If the returned string array is null, don't build a building like icon
@@ -403,10 +403,10 @@ public partial class StartEmptyScript : MonoBehaviour {
 				
 				// This block becomes the previous-row neighbour for the next row of the same
 				// column.
-				clusterSidewayCBS = tempACBS;
+				belowCBS = tempACBS;
 			}
 
-			columnSidewayCCSass = tempCCS;
+			columnLeftCCS = tempCCS;
 		}
 	}
 
@@ -721,14 +721,14 @@ public partial class StartEmptyScript : MonoBehaviour {
 		// so all scores look as if they hame from the same point
 		int lengthOfScoreText = scoreText.Length;
 		int moveNumLeft = lengthOfScoreText - 3;
-		float moveNumLeft2 = 0.12f;
-		float moveNum = moveNumLeft * moveNumLeft2;
+		float shiftPerDigit = 0.12f;
+		float moveNum = moveNumLeft * shiftPerDigit;
 		float compensationX = 0f;
 
 		int groupDivider = 1;
 		if(scoreText.Length > 3) {
 			groupDivider = scoreText.Length / 3;
-			compensationX = groupDivider * moveNumLeft2;
+			compensationX = groupDivider * shiftPerDigit;
 		}
 		
 		//world coordinates
@@ -759,14 +759,14 @@ public partial class StartEmptyScript : MonoBehaviour {
 		// Shifts right-aligned score text so different lengths line up. For "1500", (4−3)·0.12 =
 		// 0.12 plus (4/3 = 1)·0.12 adds 0.24 to clusterX·2 + 0.53. For "50" the shift is −0.12.
 		int moveNumLeft = lengthOfScoreText - 3;
-		float moveNumLeft2 = 0.12f;
-		float moveNum = moveNumLeft * moveNumLeft2;
+		float shiftPerDigit = 0.12f;
+		float moveNum = moveNumLeft * shiftPerDigit;
 		float compensationX = 0f;
 		
 		int groupDivider = 1;
 		if(scoreText.Length > 3) {
 			groupDivider = scoreText.Length / 3;
-			compensationX = groupDivider * moveNumLeft2;
+			compensationX = groupDivider * shiftPerDigit;
 		}
 
 		float squareSize = 2f;
@@ -932,17 +932,17 @@ public partial class StartEmptyScript : MonoBehaviour {
 			// Checking the two lines to the LEFT of the column
 			if(!testAgain && leftSideClusterBlockScript != null) {
 				// 3) Bottomleft & Bottomright
-				string beflBLString = leftSideClusterBlockScript.getCurrentBottomLeftIconString();
-				string beflBRString = leftSideClusterBlockScript.getCurrentBottomRightIconString();
-				if(beflBLString == beflBRString) {
-					if(tempArray[2] == beflBRString) {
+				string leftBLString = leftSideClusterBlockScript.getCurrentBottomLeftIconString();
+				string leftBRString = leftSideClusterBlockScript.getCurrentBottomRightIconString();
+				if(leftBLString == leftBRString) {
+					if(tempArray[2] == leftBRString) {
 						testAgain = true;
 						tempArray = cbs.generateFourClusterIcons(getGameIconSubset(),iconCombinationTypeOfCluster);
 					}
 				}
 				else if(tempArray[2] == tempArray[3])// Check if distance to our bottomleft is cleared for iconTL in the other order
 				{
-					if(tempArray[3] == beflBRString) {
+					if(tempArray[3] == leftBRString) {
 						testAgain = true;
 						tempArray = cbs.generateFourClusterIcons(getGameIconSubset(),iconCombinationTypeOfCluster);
 					}
@@ -952,17 +952,17 @@ public partial class StartEmptyScript : MonoBehaviour {
 			// Checking the two lines to the LEFT of the column
 			if(!testAgain && leftSideClusterBlockScript != null) {
 				//4) Topleft & topright 
-				string beflTLString = leftSideClusterBlockScript.getCurrentTopLeftIconString();
-				string beflTRString = leftSideClusterBlockScript.getCurrentTopRightIconString();
-				if(beflTLString == beflTRString) {
-					if(tempArray[0] == beflTRString) {
+				string leftTLString = leftSideClusterBlockScript.getCurrentTopLeftIconString();
+				string leftTRString = leftSideClusterBlockScript.getCurrentTopRightIconString();
+				if(leftTLString == leftTRString) {
+					if(tempArray[0] == leftTRString) {
 						testAgain = true;
 						tempArray = cbs.generateFourClusterIcons(getGameIconSubset(),iconCombinationTypeOfCluster);
 					}
 				}
 				else if(tempArray[0] == tempArray[1])// Check if distance to our topright is cleared for iconTL or iconTR in hte other order
 				{
-					if(tempArray[0] == beflTRString) {
+					if(tempArray[0] == leftTRString) {
 						testAgain = true;
 						tempArray = cbs.generateFourClusterIcons(getGameIconSubset(),iconCombinationTypeOfCluster);
 					}
