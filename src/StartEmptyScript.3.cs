@@ -119,8 +119,7 @@ public partial class StartEmptyScript : MonoBehaviour {
 			mTotalScore = 0;	// This is for when entering the game (when mTotalScore var is killed)
 		}
 
-		string resourceItem = "tempBackground";
-		mGameBackgroundImage = (GameObject)Instantiate(Resources.Load (resourceItem), new Vector3(2.98f, 4.333804f, 0f), Quaternion.identity );
+		mGameBackgroundImage = (GameObject)Instantiate(Resources.Load ("tempBackground"), new Vector3(2.98f, 4.333804f, 0f), Quaternion.identity );
 		mGameBackgroundImage.SetActive(false);	// Hide this image, it's just used to flexibly load images and change the position (.x)
 		makeGameBeginWithCorrectBackground();
 
@@ -318,8 +317,7 @@ public partial class StartEmptyScript : MonoBehaviour {
 		if(PlayerPrefs.HasKey("oldLevelNumberIcon") && PlayerPrefs.HasKey("levelIconName")) {
 			mOldLevelNumberIcon = PlayerPrefs.GetInt("oldLevelNumberIcon");
 			setCurrentLevel(mOldLevelNumberIcon);
-			int currentLevel = getCurrentLevel();
-			buildBackground(currentLevel);
+			buildBackground(getCurrentLevel());
 			changeLevelIcon(PlayerPrefs.GetString("levelIconName"));
 		}
 		else {	// This is just in case the saved stuff is removed. In that way, next time game starts, it will get the correct icons at least
@@ -329,8 +327,7 @@ public partial class StartEmptyScript : MonoBehaviour {
 			int currentLevel = calculateCurrentLevelBasedOnTotalPoints();
 			int newCurrentLevel = currentLevel+1;
 			setCurrentLevel(newCurrentLevel);
-			int currLevel = getCurrentLevel();
-			buildBackground(currLevel);
+			buildBackground(getCurrentLevel());
 			mOldLevelNumberIcon = newCurrentLevel;
 			string newLevelIconName = getNameOfNewLevelIcon(currentLevel);
 			changeLevelIcon(newLevelIconName);
@@ -469,7 +466,7 @@ public partial class StartEmptyScript : MonoBehaviour {
 		mCountScaleFactor = countDownBeginHeight;
 		mCountDownNumber = 1;
 
-		mCountGO = (GameObject)Instantiate(Resources.Load ("CountDownGO"), new Vector3((float)3,(float)4,(float)0), Quaternion.identity );
+		mCountGO = (GameObject)Instantiate(Resources.Load ("CountDownGO"), new Vector3(3f,4f,0f), Quaternion.identity );
 		mCountGO.renderer.sortingLayerName = "CountDownLayer";
 		mCountGO.transform.localScale = new Vector3(countDownEndHeight,countDownEndHeight,0f);
 		mCountGO.SetActive(true);
