@@ -587,7 +587,7 @@ public partial class StartEmptyScript : MonoBehaviour {
 						// show match markers
 						showPositionMarkers(mPossibleMatch.getCluster1Col(),mPossibleMatch.getCluster1Row(),
 						                    mPossibleMatch.getCluster2Col(),mPossibleMatch.getCluster2Row() );
-						mShowingPositionMarkers = true;		// this flag is reset on dragStart or dragEnd
+						mShowingPositionMarkers = true;		// hidePositionMarkers resets this flag when a drag starts
 					}
 				}
 				
