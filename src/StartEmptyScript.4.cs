@@ -155,7 +155,7 @@ public partial class StartEmptyScript : MonoBehaviour
 	/// Removes every AudioSource that addAudios added. Keep the two lists in step: a source added
 	/// there but not destroyed here stays on the object.
 	/// </summary>
-	private void DestorySound ()
+	private void destroySound ()
 	{
 		Destroy (mThreeIconSound);
 		Destroy (mFourIconSound);
@@ -480,27 +480,27 @@ public partial class StartEmptyScript : MonoBehaviour
 
 				if (leftmostMatchList.Count > 0 && rightmostMatchList.Count > 0) {
 					IconMatch leftmostFoundTemp = leftmostMatchList [0];
-					IconMatch rightmsotFoundTemp = rightmostMatchList [0];
+					IconMatch rightmostFoundTemp = rightmostMatchList [0];
 					int leftmostHowManyOver = leftmostMatchList [0].getHowManyClustersMatchConsistsOf ();
-					int rightmsotHowManyOver = rightmostMatchList [0].getHowManyClustersMatchConsistsOf ();
+					int rightmostHowManyOver = rightmostMatchList [0].getHowManyClustersMatchConsistsOf ();
 					if (getVerticalLaneIconOverlap (leftmostMatchList [0], rightmostMatchList [0])) {
 						// The galaxy spans from the lower start row to the higher end row of the
 						// two matches. For example, a left match at row 1 of length 3 covers rows
 						// 1..3, and a right match at row 0 of length 3 covers rows 0..2. That
 						// gives rowStart 0 and rowEnd 3.
 						int rowStart = -1, rowEnd = -1;
-						if (leftmostFoundTemp.getRowNumber () < rightmsotFoundTemp.getRowNumber ()) {
+						if (leftmostFoundTemp.getRowNumber () < rightmostFoundTemp.getRowNumber ()) {
 							rowStart = leftmostFoundTemp.getRowNumber ();
-						} else if (rightmsotFoundTemp.getRowNumber () < leftmostFoundTemp.getRowNumber ()) {
-							rowStart = rightmsotFoundTemp.getRowNumber ();
-						} else if (rightmsotFoundTemp.getRowNumber () == leftmostFoundTemp.getRowNumber ()) {
+						} else if (rightmostFoundTemp.getRowNumber () < leftmostFoundTemp.getRowNumber ()) {
+							rowStart = rightmostFoundTemp.getRowNumber ();
+						} else if (rightmostFoundTemp.getRowNumber () == leftmostFoundTemp.getRowNumber ()) {
 							rowStart = leftmostFoundTemp.getRowNumber ();
 						}
 						
-						if (leftmostFoundTemp.getRowNumber () + (leftmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1) > rightmsotFoundTemp.getRowNumber () + (rightmsotFoundTemp.getHowManyClustersMatchConsistsOf () - 1)) {
+						if (leftmostFoundTemp.getRowNumber () + (leftmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1) > rightmostFoundTemp.getRowNumber () + (rightmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1)) {
 							rowEnd = leftmostFoundTemp.getRowNumber () + (leftmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1);
-						} else if (rightmsotFoundTemp.getRowNumber () + (rightmsotFoundTemp.getHowManyClustersMatchConsistsOf () - 1) > leftmostFoundTemp.getRowNumber () + (leftmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1)) {
-							rowEnd = rightmsotFoundTemp.getRowNumber () + (rightmsotFoundTemp.getHowManyClustersMatchConsistsOf () - 1);
+						} else if (rightmostFoundTemp.getRowNumber () + (rightmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1) > leftmostFoundTemp.getRowNumber () + (leftmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1)) {
+							rowEnd = rightmostFoundTemp.getRowNumber () + (rightmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1);
 						} else {
 							rowEnd = leftmostFoundTemp.getRowNumber () + (leftmostFoundTemp.getHowManyClustersMatchConsistsOf () - 1);
 						}
