@@ -256,8 +256,7 @@ public partial class StartEmptyScript : MonoBehaviour
 	public bool findLocalMatchesAroundClusterAfterRotation (ClusterBlockScript cbs, int colNum)
 	{
 		bool foundLocalMatches = false;
-		// foundLocalMatches is still false here, so every side check below always runs at least
-		// once.
+		// foundLocalMatches is still false here, so the first side check below always runs.
 		findBlackHoles ();// blackholes supercede all other situations, so always check for these first and early
 		
 		if (foundLocalMatches == false) {
