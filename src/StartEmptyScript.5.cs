@@ -639,13 +639,13 @@ public partial class StartEmptyScript : MonoBehaviour
 					// Counts down as effects are built, so each later cluster shows two, one or
 					// zero icons, depending on how many of the run's icons are left.
 					int supernovaIconsRemainingUntilNextCluster = howManyIcons;
-					bool resetSupernovaIconCount = false;
+					bool clusterWasAvailable = false;
 					
 					// The loop covers the supernova column and halfnum columns after it. The bound
 					// relies on the match staying inside mClusterColumns.
 					for(int j = colNum; j < colNum + colNumExtended; j++)
 					{
-						resetSupernovaIconCount = false;
+						clusterWasAvailable = false;
 						
 						tempClusterColumn = mClusterColumns[j];
 						tempColumnScript = (ClusterColumnScript) tempClusterColumn.GetComponent("ClusterColumnScript");
@@ -683,7 +683,7 @@ public partial class StartEmptyScript : MonoBehaviour
 								// The flag is set only for clusters that were still available, so
 								// clusters already removed do not start a second removal
 								// coroutine.
-								resetSupernovaIconCount = true;
+								clusterWasAvailable = true;
 							}
 							
 							if(j == colNum)
@@ -753,7 +753,7 @@ public partial class StartEmptyScript : MonoBehaviour
 							}
 							
 							//the cluster holding the supernova does not run the effect
-							if(resetSupernovaIconCount && j != colNum)
+							if(clusterWasAvailable && j != colNum)
 							{
 								StartCoroutine(tempClusterScript.waitWhileEffectRuns());
 							}
@@ -1231,13 +1231,13 @@ public partial class StartEmptyScript : MonoBehaviour
 	/// </summary>
 	private void placeBlackHoleInCluster(int colNumber, int rowNumber, string iconPositionWithinCluster)
 	{
-		GameObject clusterToBeReplaced = null;
+		GameObject columnForReplacement = null;
 		
 		GameObject clusterLocationToBeUpdated = null;
 		ClusterColumnScript columnScriptForReplacement = null;
 		
-		clusterToBeReplaced = mClusterColumns[colNumber];
-		columnScriptForReplacement = (ClusterColumnScript) clusterToBeReplaced.GetComponent ("ClusterColumnScript");
+		columnForReplacement = mClusterColumns[colNumber];
+		columnScriptForReplacement = (ClusterColumnScript) columnForReplacement.GetComponent ("ClusterColumnScript");
 		
 		if(columnScriptForReplacement != null)
 		{
@@ -1289,13 +1289,13 @@ public partial class StartEmptyScript : MonoBehaviour
 	/// </summary>
 	private void placeUniversalIconInCluster(int colNumber, int rowNumber, bool universalIconTopLeft, bool universalIconTopRight, bool universalIconBottomLeft, bool universalIconBottomRight)
 	{
-		GameObject clusterToBeReplaced = null;
+		GameObject columnForReplacement = null;
 		
 		GameObject clusterLocationToBeUpdated = null;
 		ClusterColumnScript columnScriptForReplacement = null;
 		
-		clusterToBeReplaced = mClusterColumns[colNumber];
-		columnScriptForReplacement = (ClusterColumnScript) clusterToBeReplaced.GetComponent ("ClusterColumnScript");
+		columnForReplacement = mClusterColumns[colNumber];
+		columnScriptForReplacement = (ClusterColumnScript) columnForReplacement.GetComponent ("ClusterColumnScript");
 		
 		if(columnScriptForReplacement != null)
 		{
@@ -1370,13 +1370,13 @@ public partial class StartEmptyScript : MonoBehaviour
 	/// </summary>
 	private void placeGalaxyInCluster(int colNumber, int rowNumber, string iconPositionWithinCluster, string matchedIconType)
 	{
-		GameObject clusterToBeReplaced = null;
+		GameObject columnForReplacement = null;
 		
 		GameObject clusterLocationToBeUpdated = null;
 		ClusterColumnScript columnScriptForReplacement = null;
 		
-		clusterToBeReplaced = mClusterColumns[colNumber];
-		columnScriptForReplacement = (ClusterColumnScript) clusterToBeReplaced.GetComponent ("ClusterColumnScript");
+		columnForReplacement = mClusterColumns[colNumber];
+		columnScriptForReplacement = (ClusterColumnScript) columnForReplacement.GetComponent ("ClusterColumnScript");
 		
 		
 		if(columnScriptForReplacement != null)
