@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public partial class StartEmptyScript : MonoBehaviour
 {
 	/// <summary>
-	/// Scans every row twice, once along the bottom icon lane and once along the top lane, for runs
+	/// Scans every row along the bottom icon lane, and along the top lane when that found a run, for runs
 	/// of three or more same-type icons crossing cluster boundaries. Each cluster adds two icons to
 	/// a lane, left then right. A galaxy is made only when the first bottom-lane run and the first
 	/// top-lane run of the same row share an icon index; later runs in either lane are never
@@ -1045,7 +1045,7 @@ public partial class StartEmptyScript : MonoBehaviour
 							}
 							else if(clusterScript.containsSupernova ())
 							{
-								//mark boolean true to reflect the fact that bButtonPoweredupSuccessfully
+								//mark boolean true to reflect the fact that bButtonPoweredUpSuccessfully
 								bButtonPoweredUpSuccessfully = true;
 								
 								//mark the cluster destroyed here
@@ -1122,7 +1122,7 @@ public partial class StartEmptyScript : MonoBehaviour
 										secondClusterScript =(ClusterBlockScript) secondClusterHolder.GetComponent ("ClusterBlockScript");
 										
 										//one of the clusters to the left has been destroyed by one of the swap sequences already, or is already destroyed from a smaller match or similar
-										//no need to check for STATE_SHOW_EFFECT because in that case, it is already a destroyed icon, which will be checked for immediately anyway, so no need for the redundancy
+										//no need to check for STATE_SHOWING_EFFECT because in that case, it is already a destroyed icon, which will be checked for immediately anyway, so no need for the redundancy
 										if(secondClusterScript != null && secondClusterScript.getCurrentState() == ClusterBlockScript.STATE_AVAILABLE)
 										{
 											//the horizontal hole boundary will be icon 2 for both and icon 4 for both...
@@ -1185,7 +1185,7 @@ public partial class StartEmptyScript : MonoBehaviour
 									secondRowFirstClusterScript =(ClusterBlockScript) secondClusterHolder.GetComponent ("ClusterBlockScript");
 									
 									//the cluster above may have been destroyed by one of the swap sequences already, or is already destroyed from a smaller match or similar
-									//no need to check for STATE_SHOW_EFFECT because in that case, it is already a destroyed icon, which will be checked for immediately anyway, so no need for the redundancy
+									//no need to check for STATE_SHOWING_EFFECT because in that case, it is already a destroyed icon, which will be checked for immediately anyway, so no need for the redundancy
 									if(secondRowFirstClusterScript != null && secondRowFirstClusterScript.getCurrentState() == ClusterBlockScript.STATE_AVAILABLE)
 									{
 										//the vertical hole boundary is the top pair of this cluster and the bottom pair of the one above
