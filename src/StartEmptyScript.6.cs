@@ -154,7 +154,7 @@ public partial class StartEmptyScript : MonoBehaviour {
             }
 
             int clusterIndex = 0;
-            GameObject clusterBelow = null;
+            GameObject clusterAbove = null;
 
             for (int x = 0; x < rowsToFall.Count; x++)
             {
@@ -164,14 +164,14 @@ public partial class StartEmptyScript : MonoBehaviour {
                 // refilled from heaven.
                 if (clusterIndex < colScript.getHowManyRowsColumnHas() - 1)
                 {
-                    clusterBelow = colScript.getClusterAtHeightIndex(clusterIndex + 1);
+                    clusterAbove = colScript.getClusterAtHeightIndex(clusterIndex + 1);
 
                     
 
                     
-                    if (clusterBelow != null)
+                    if (clusterAbove != null)
                     {
-                        clusterScript = (ClusterBlockScript)clusterBelow.GetComponent("ClusterBlockScript");
+                        clusterScript = (ClusterBlockScript)clusterAbove.GetComponent("ClusterBlockScript");
                         if (clusterScript != null && clusterScript.getCurrentState() == ClusterBlockScript.STATE_AVAILABLE)
                         {
                             colScript.pullDownAboveCluster(clusterIndex);
