@@ -469,8 +469,8 @@ public partial class StartEmptyScript : MonoBehaviour {
     // cluster pointing in the middle
     int colIndex = 1;
     int rowIndex = 1;
-    GameObject temp = mClusterColumns[colIndex];
-    ClusterColumnScript clusterColumnScript = (ClusterColumnScript) temp.GetComponent("ClusterColumnScript");
+    GameObject column = mClusterColumns[colIndex];
+    ClusterColumnScript clusterColumnScript = (ClusterColumnScript) column.GetComponent("ClusterColumnScript");
     GameObject cluster =  clusterColumnScript.getClusterAtHeightIndex(rowIndex);
     if (cluster != null) {
       ClusterBlockScript clusterBlockScript = (ClusterBlockScript) cluster.GetComponent("ClusterBlockScript");
@@ -486,8 +486,8 @@ public partial class StartEmptyScript : MonoBehaviour {
   /// </summary>
   public List<IconMatch> findHorizontalIconMatches() {
     List<IconMatch> foundMatches = new List<IconMatch>();
-    GameObject temp = mClusterColumns[0];
-    ClusterColumnScript clusterColumnScript = (ClusterColumnScript) temp.GetComponent("ClusterColumnScript");
+    GameObject column = mClusterColumns[0];
+    ClusterColumnScript clusterColumnScript = (ClusterColumnScript) column.GetComponent("ClusterColumnScript");
     for(int i = 0; i < clusterColumnScript.getHowManyRowsColumnHas(); i++) {
       investigateBottomSideOfSimClusterRow(i, foundMatches);
       investigateTopSideOfSimClusterRow(i, foundMatches);
@@ -505,15 +505,15 @@ public partial class StartEmptyScript : MonoBehaviour {
     int firstMatchedCluster = 0;
     // type records which half of firstMatchedCluster the current run starts in.
     int type = 0; // 0 = left, 1 = right
-    GameObject temp = null;
+    GameObject column = null;
     ClusterColumnScript clusterColumnScript = null;
     ClusterBlockScript clusterBlockScript = null;
     string nextIconName = string.Empty;
     
     // go through all columns at given height
     for(int i = 0; i < mClusterColumns.Length; i++) {
-      temp = mClusterColumns[i];
-      clusterColumnScript = (ClusterColumnScript) temp.GetComponent("ClusterColumnScript");
+      column = mClusterColumns[i];
+      clusterColumnScript = (ClusterColumnScript) column.GetComponent("ClusterColumnScript");
       if (clusterColumnScript != null) {
         GameObject cluster =  clusterColumnScript.getClusterAtHeightIndex(rowNumber);
         if (cluster != null) {
@@ -643,8 +643,8 @@ public partial class StartEmptyScript : MonoBehaviour {
     List<IconMatch> foundMatches = new List<IconMatch>();
 
     // go through each column
-    GameObject temp = mClusterColumns[0];
-    ClusterColumnScript clusterColumnScript = (ClusterColumnScript) temp.GetComponent("ClusterColumnScript");
+    GameObject column = mClusterColumns[0];
+    ClusterColumnScript clusterColumnScript = (ClusterColumnScript) column.GetComponent("ClusterColumnScript");
 
     for(int col = 0; col < mClusterColumns.Length; col++) {
       investigateLeftSideOfSimClusterColumn(col, foundMatches);
@@ -664,8 +664,8 @@ public partial class StartEmptyScript : MonoBehaviour {
       toReturn = true;
       for(int i = 0; i < mClusterColumns.Length; i++) {
         // null check for each column as well, and each cluster in each column
-        GameObject temp = mClusterColumns[i];
-        ClusterColumnScript clusterColumnScript = (ClusterColumnScript) temp.GetComponent("ClusterColumnScript");
+        GameObject column = mClusterColumns[i];
+        ClusterColumnScript clusterColumnScript = (ClusterColumnScript) column.GetComponent("ClusterColumnScript");
         for(int j = 0; j < clusterColumnScript.getHowManyRowsColumnHas(); j++) {
           GameObject cluster =  clusterColumnScript.getClusterAtHeightIndex(j);
           if (cluster != null) {
