@@ -508,7 +508,7 @@ public partial class StartEmptyScript : MonoBehaviour {
     GameObject column = null;
     ClusterColumnScript clusterColumnScript = null;
     ClusterBlockScript clusterBlockScript = null;
-    string nextIconName = string.Empty;
+    string lastIconName = string.Empty;
     
     // go through all columns at given height
     for(int i = 0; i < mClusterColumns.Length; i++) {
@@ -532,30 +532,30 @@ public partial class StartEmptyScript : MonoBehaviour {
                   
                   howManyIconsGotMatch = 2;
                   currentIconName = clusterBlockScript.getCurrentTopRightIconString();
-                  nextIconName = clusterBlockScript.getCurrentTopRightIconString();
+                  lastIconName = clusterBlockScript.getCurrentTopRightIconString();
               } else if (isMultiMatchingIconType(currentIconName) == false && isMultiMatchingIconType(clusterBlockScript.getCurrentTopRightIconString())) {
                 howManyIconsGotMatch = 2;
                 currentIconName = clusterBlockScript.getCurrentTopLeftIconString();
-                nextIconName = clusterBlockScript.getCurrentTopRightIconString();
+                lastIconName = clusterBlockScript.getCurrentTopRightIconString();
               } else if (currentIconName == clusterBlockScript.getCurrentTopRightIconString()) {
                 howManyIconsGotMatch = 2;
-                nextIconName = clusterBlockScript.getCurrentTopRightIconString();
+                lastIconName = clusterBlockScript.getCurrentTopRightIconString();
                 
               } else {
                 firstMatchedCluster = i;
                 howManyIconsGotMatch = 1;
                 currentIconName = clusterBlockScript.getCurrentTopRightIconString();
                 type = 1;
-                nextIconName = clusterBlockScript.getCurrentTopRightIconString();
+                lastIconName = clusterBlockScript.getCurrentTopRightIconString();
               }
             } else {
               if (isMultiMatchingIconType(currentIconName)) {
                 howManyIconsGotMatch++;
                   currentIconName = clusterBlockScript.getCurrentTopLeftIconString();
-                  nextIconName = clusterBlockScript.getCurrentTopLeftIconString();
+                  lastIconName = clusterBlockScript.getCurrentTopLeftIconString();
               } else if (currentIconName == clusterBlockScript.getCurrentTopLeftIconString() || isMultiMatchingIconType(clusterBlockScript.getCurrentTopLeftIconString())) {
                 howManyIconsGotMatch++;
-                  nextIconName = clusterBlockScript.getCurrentTopLeftIconString();
+                  lastIconName = clusterBlockScript.getCurrentTopLeftIconString();
               } else {
                 // end matching, create IconMatch object
                 if (howManyIconsGotMatch >= 3) {
@@ -563,7 +563,7 @@ public partial class StartEmptyScript : MonoBehaviour {
                   foundMatches.Add(iconMatch);
                 }
                 // start new matching search
-                if (isMultiMatchingIconType(nextIconName)) {
+                if (isMultiMatchingIconType(lastIconName)) {
                   firstMatchedCluster = i-1;
                   type = 1;
                   howManyIconsGotMatch = 2;
@@ -573,7 +573,7 @@ public partial class StartEmptyScript : MonoBehaviour {
                   howManyIconsGotMatch = 1;
                 }
                 currentIconName = clusterBlockScript.getCurrentTopLeftIconString();
-                nextIconName = clusterBlockScript.getCurrentTopLeftIconString();
+                lastIconName = clusterBlockScript.getCurrentTopLeftIconString();
               }
               // The right icon of the same column is checked right after the left. A run still
               // open at the last column is stored here, because there is no later column to break
@@ -581,7 +581,7 @@ public partial class StartEmptyScript : MonoBehaviour {
               if (isMultiMatchingIconType(currentIconName)) {
                 howManyIconsGotMatch++;
                   currentIconName = clusterBlockScript.getCurrentTopRightIconString();
-                  nextIconName = clusterBlockScript.getCurrentTopRightIconString();
+                  lastIconName = clusterBlockScript.getCurrentTopRightIconString();
                 // investigate if at the end
                 if (i == mClusterColumns.Length-1) {
                   if (howManyIconsGotMatch >= 3) {
@@ -591,7 +591,7 @@ public partial class StartEmptyScript : MonoBehaviour {
                 }
               } else if (currentIconName == clusterBlockScript.getCurrentTopRightIconString() || isMultiMatchingIconType(clusterBlockScript.getCurrentTopRightIconString())) {
                 howManyIconsGotMatch++;
-                  nextIconName = clusterBlockScript.getCurrentTopRightIconString();
+                  lastIconName = clusterBlockScript.getCurrentTopRightIconString();
                 // investigate if at the end
                 if (i == mClusterColumns.Length-1) {
                   if (howManyIconsGotMatch >= 3) {
@@ -606,7 +606,7 @@ public partial class StartEmptyScript : MonoBehaviour {
                   foundMatches.Add(iconMatch);
                 }
                 // start new matching search
-                if (isMultiMatchingIconType(nextIconName)) {
+                if (isMultiMatchingIconType(lastIconName)) {
                   firstMatchedCluster = i;
                   type = 0;
                   howManyIconsGotMatch = 2;
@@ -616,7 +616,7 @@ public partial class StartEmptyScript : MonoBehaviour {
                   howManyIconsGotMatch = 1;
                 }
                 currentIconName = clusterBlockScript.getCurrentTopRightIconString();
-                nextIconName = clusterBlockScript.getCurrentTopRightIconString();
+                lastIconName = clusterBlockScript.getCurrentTopRightIconString();
               }
             }
           } else {
