@@ -24,7 +24,7 @@ public partial class StartEmptyScript : MonoBehaviour
         var rowNumber = blackHoleCluster.getRowNumber();
 
 
-        GameObject me;
+        GameObject column;
         ClusterColumnScript ccs;
         GameObject c;
         ClusterBlockScript cbs1;
@@ -36,9 +36,9 @@ public partial class StartEmptyScript : MonoBehaviour
         {
             // This is reached only when columnNum is above 0, so column 0 has no left neighbour to
             // hit.
-            me = mClusterColumns[columnNum - 1];
+            column = mClusterColumns[columnNum - 1];
 
-            ccs = (ClusterColumnScript)me.GetComponent("ClusterColumnScript");
+            ccs = (ClusterColumnScript)column.GetComponent("ClusterColumnScript");
             c = ccs.getClusterAtHeightIndex(rowNumber);
             if (c != null)
             {
@@ -150,9 +150,9 @@ public partial class StartEmptyScript : MonoBehaviour
         {
             // This is reached only when columnNum is below 3, so column 3 is treated as the
             // rightmost column.
-            me = mClusterColumns[columnNum + 1];
+            column = mClusterColumns[columnNum + 1];
 
-            ccs = (ClusterColumnScript)me.GetComponent("ClusterColumnScript");
+            ccs = (ClusterColumnScript)column.GetComponent("ClusterColumnScript");
             c = ccs.getClusterAtHeightIndex(rowNumber);
             if (c != null)
             {
@@ -200,8 +200,8 @@ public partial class StartEmptyScript : MonoBehaviour
         var iconType = galaxyCluster.getDeathByIconType();
 
         // The number of rows scanned is taken from the first column and used for every column.
-        var me = mClusterColumns[0];
-        var ccs = (ClusterColumnScript)me.GetComponent("ClusterColumnScript");
+        var column = mClusterColumns[0];
+        var ccs = (ClusterColumnScript)column.GetComponent("ClusterColumnScript");
 
         var isTopLeft = false;
         var isTopRight = false;
@@ -216,8 +216,8 @@ public partial class StartEmptyScript : MonoBehaviour
         {
             for (var o = 0; o < mClusterColumns.Length; o++)
             {
-                me = mClusterColumns[o];
-                ccs = (ClusterColumnScript)me.GetComponent("ClusterColumnScript");
+                column = mClusterColumns[o];
+                ccs = (ClusterColumnScript)column.GetComponent("ClusterColumnScript");
 
                 if (ccs != null)
                 {
@@ -285,8 +285,8 @@ public partial class StartEmptyScript : MonoBehaviour
     {
         var iconType = supernovaCluster.getDeathByIconType();
 
-        var me = mClusterColumns[0];
-        var ccs = (ClusterColumnScript)me.GetComponent("ClusterColumnScript");
+        var column = mClusterColumns[0];
+        var ccs = (ClusterColumnScript)column.GetComponent("ClusterColumnScript");
         var clusterCollectiveTotalIcons = 0;
         var clustersCollectiveTotalMatchIcons = 0;
 
@@ -299,8 +299,8 @@ public partial class StartEmptyScript : MonoBehaviour
 
             for (var o = 0; o < mClusterColumns.Length; o++)
             {
-                me = mClusterColumns[o];
-                ccs = (ClusterColumnScript)me.GetComponent("ClusterColumnScript");
+                column = mClusterColumns[o];
+                ccs = (ClusterColumnScript)column.GetComponent("ClusterColumnScript");
                 if (ccs != null)
                 {
                     var cluster = ccs.getClusterAtHeightIndex(i);
