@@ -26,7 +26,7 @@ public partial class StartEmptyScript : MonoBehaviour
 
         GameObject column;
         ClusterColumnScript ccs;
-        GameObject c;
+        GameObject cluster;
         ClusterBlockScript cbs1;
         
         var clustersBlownUp = 0;
@@ -39,10 +39,10 @@ public partial class StartEmptyScript : MonoBehaviour
             column = mClusterColumns[columnNum - 1];
 
             ccs = (ClusterColumnScript)column.GetComponent("ClusterColumnScript");
-            c = ccs.getClusterAtHeightIndex(rowNumber);
-            if (c != null)
+            cluster = ccs.getClusterAtHeightIndex(rowNumber);
+            if (cluster != null)
             {
-                cbs1 = (ClusterBlockScript)c.GetComponent("ClusterBlockScript");
+                cbs1 = (ClusterBlockScript)cluster.GetComponent("ClusterBlockScript");
                 if (cbs1 != null)
                 {
                     cbs1.buildIconEffect("blackHoleExplosionTopLeft");
@@ -74,10 +74,10 @@ public partial class StartEmptyScript : MonoBehaviour
         // neighbour.
         if (rowNumber < 4)
         {
-            c = ccs.getClusterAtHeightIndex(rowNumber + 1);
-            if (c != null)
+            cluster = ccs.getClusterAtHeightIndex(rowNumber + 1);
+            if (cluster != null)
             {
-                cbs1 = (ClusterBlockScript)c.GetComponent("ClusterBlockScript");
+                cbs1 = (ClusterBlockScript)cluster.GetComponent("ClusterBlockScript");
                 if (cbs1 != null)
                 {
                     cbs1.buildIconEffect("blackHoleExplosionTopLeft");
@@ -99,10 +99,10 @@ public partial class StartEmptyScript : MonoBehaviour
 
 
         // The black hole's own block is counted too if it is still available when this runs.
-        c = ccs.getClusterAtHeightIndex(rowNumber);
-        if (c != null)
+        cluster = ccs.getClusterAtHeightIndex(rowNumber);
+        if (cluster != null)
         {
-            cbs1 = (ClusterBlockScript)c.GetComponent("ClusterBlockScript");
+            cbs1 = (ClusterBlockScript)cluster.GetComponent("ClusterBlockScript");
             cbs1.buildIconEffect("blackHoleExplosionTopLeft");
             cbs1.buildIconEffect("blackHoleExplosionTopRight");
             cbs1.buildIconEffect("blackHoleExplosionBottomLeft");
@@ -121,10 +121,10 @@ public partial class StartEmptyScript : MonoBehaviour
 
         if (rowNumber > 0)
         {
-            c = ccs.getClusterAtHeightIndex(rowNumber - 1);
-            if (c != null)
+            cluster = ccs.getClusterAtHeightIndex(rowNumber - 1);
+            if (cluster != null)
             {
-                cbs1 = (ClusterBlockScript)c.GetComponent("ClusterBlockScript");
+                cbs1 = (ClusterBlockScript)cluster.GetComponent("ClusterBlockScript");
                 if (cbs1 != null)
                 {
                     cbs1.buildIconEffect("blackHoleExplosionTopLeft");
@@ -153,10 +153,10 @@ public partial class StartEmptyScript : MonoBehaviour
             column = mClusterColumns[columnNum + 1];
 
             ccs = (ClusterColumnScript)column.GetComponent("ClusterColumnScript");
-            c = ccs.getClusterAtHeightIndex(rowNumber);
-            if (c != null)
+            cluster = ccs.getClusterAtHeightIndex(rowNumber);
+            if (cluster != null)
             {
-                cbs1 = (ClusterBlockScript)c.GetComponent("ClusterBlockScript");
+                cbs1 = (ClusterBlockScript)cluster.GetComponent("ClusterBlockScript");
                 if (cbs1 != null)
                 {
                     cbs1.buildIconEffect("blackHoleExplosionTopLeft");
