@@ -287,7 +287,7 @@ public partial class StartEmptyScript : MonoBehaviour
 
         var column = mClusterColumns[0];
         var ccs = (ClusterColumnScript)column.GetComponent("ClusterColumnScript");
-        var clusterCollectiveTotalIcons = 0;
+        var targetedClusterCount = 0;
         var clustersCollectiveTotalMatchIcons = 0;
 
         //for each cluster currently hanging in the structure
@@ -316,7 +316,7 @@ public partial class StartEmptyScript : MonoBehaviour
                                 if (cbs1.containsSpecificIconType(iconType))
                                 {
                                     //increase total cluster (super targeted) cluster count
-                                    clusterCollectiveTotalIcons++;
+                                    targetedClusterCount++;
 
                                     //increase total SPECIFIC icons found on cluster
                                     if (cbs1.getCurrentTopLeftIconString() == iconType)
@@ -359,7 +359,7 @@ public partial class StartEmptyScript : MonoBehaviour
         }
 
         //points evaluated are found by taking outside color count * 20 * blocks removed total
-        var pointsEarned = clustersCollectiveTotalMatchIcons * 20 * clusterCollectiveTotalIcons;
+        var pointsEarned = clustersCollectiveTotalMatchIcons * 20 * targetedClusterCount;
         mScore += pointsEarned;
 
         // The floating score appears at the supernova block's own column and row.
