@@ -3,7 +3,7 @@ using System;
 using System.Security.Cryptography;
 
 
-// you have to import System.Text in order to use the StringBuilder below, 
+// you have to import System.Text in order to use the UTF8Encoding below, 
 using System.Text;
 
 public class MD5 : MonoBehaviour {
@@ -16,14 +16,14 @@ public class MD5 : MonoBehaviour {
 	/// </summary>
 	public static string Md5Sum(string strToEncrypt)
 	{
-		System.Text.UTF8Encoding ue = new System.Text.UTF8Encoding();
+		UTF8Encoding encoding = new UTF8Encoding();
 
-		byte[] bytes = ue.GetBytes(strToEncrypt);
+		byte[] bytes = encoding.GetBytes(strToEncrypt);
 
 
 
 		// hash bytes
-		System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+		MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
 		byte[] hashBytes = md5.ComputeHash(bytes);
 
 
@@ -33,7 +33,7 @@ public class MD5 : MonoBehaviour {
 
 		for (int i = 0; i < hashBytes.Length; i++)
 		{
-			hashString += System.Convert.ToString(hashBytes[i], 16).PadLeft(2, '0');
+			hashString += Convert.ToString(hashBytes[i], 16).PadLeft(2, '0');
 		}
 
 		return hashString.PadLeft(32, '0');
