@@ -74,12 +74,12 @@ public class IconMatch {
 				howManyClustersMatchConsistsOf = getHowManyMatchingIcons() / 2 + 1;
 			}
 		} else if( getIconStartIndex() == 1 ) {
-			int substrateIconStartIndex = getHowManyMatchingIcons() - 1;
+			int howManyIconsAfterFirst = getHowManyMatchingIcons() - 1;
 			
-			if( substrateIconStartIndex % 2 == 0) {
-				howManyClustersMatchConsistsOf = substrateIconStartIndex / 2 + 1;
+			if( howManyIconsAfterFirst % 2 == 0) {
+				howManyClustersMatchConsistsOf = howManyIconsAfterFirst / 2 + 1;
 			} else {
-				howManyClustersMatchConsistsOf = substrateIconStartIndex / 2 + 1 + 1;
+				howManyClustersMatchConsistsOf = howManyIconsAfterFirst / 2 + 1 + 1;
 			}
 		}
 		
