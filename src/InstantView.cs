@@ -31,15 +31,15 @@ public class InstantView
 			ClusterColumnScript clusterColumn = (ClusterColumnScript)columnObject.GetComponent ("ClusterColumnScript");
 			mHowManyRows = clusterColumn.getHowManyRowsColumnHas ();
 			mClusterStateCols = new List<ClusterState[]> ();
-			ClusterState []intClusterStateCols = null;
+			ClusterState []initClusterStateCols = null;
 			for (int col=0; col<mHowManyColumns; col++) {
-				intClusterStateCols = new ClusterState[mHowManyRows];
+				initClusterStateCols = new ClusterState[mHowManyRows];
 				for (int row=0; row<mHowManyRows; row++) {
 					// Constructor order is top-right, top-left, bottom-left, bottom-right, the
 					// same order generateIconSnapshot passes to changeIcons.
-					intClusterStateCols [row] = new ClusterState ("-", "-", "-", "-");
+					initClusterStateCols [row] = new ClusterState ("-", "-", "-", "-");
 				}
-				mClusterStateCols.Add (intClusterStateCols);
+				mClusterStateCols.Add (initClusterStateCols);
 			}
 		}
 	}
