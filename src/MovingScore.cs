@@ -110,8 +110,8 @@ public class MovingScore : MonoBehaviour {
 	/// </summary>
 	public void connectCharactersToMovingScore(){
 		//attach the score to this object
-		for (int col=0; col<mMovingScoreCharacters.Count; col++) {
-			GameObject movingScoreCharacter = mMovingScoreCharacters [col];
+		for (int i=0; i<mMovingScoreCharacters.Count; i++) {
+			GameObject movingScoreCharacter = mMovingScoreCharacters [i];
 			if(movingScoreCharacter!=null){
 				movingScoreCharacter.transform.parent = transform;
 			}
