@@ -1223,7 +1223,7 @@ public class GUISceneScript : MonoBehaviour {
 			
 			mShowingPowerupScreen = false;
 			
-			DestorySound ();
+			destroySound ();
 			startGameSite ();
 		}
 	}
@@ -1411,7 +1411,7 @@ public class GUISceneScript : MonoBehaviour {
 		playMenuClickEffect ();
 	}
 	
-	void DestorySound() {
+	void destroySound() {
 		Destroy(mMusicMainTheme);
 		Destroy(mClusterPickedUp);
 		Destroy(mClusterDropped);
