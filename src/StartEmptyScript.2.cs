@@ -313,20 +313,20 @@ public partial class StartEmptyScript : MonoBehaviour
         // The x offset depends on how many digits are drawn, so the right-aligned counter stays in
         // the same place on screen. Counts from 10 to 19 get 0.17 more than single digits, which
         // differs from the 20 to 99 case. A negative count falls into the last branch.
-        if (getRemainedNumberOfDrags() >= 100)
+        if (getRemainingNumberOfDrags() >= 100)
         {
             mMovesLeftXCompensation = 0.0f;
 
         }
-        else if (getRemainedNumberOfDrags() <= 99 && getRemainedNumberOfDrags() >= 20)
+        else if (getRemainingNumberOfDrags() <= 99 && getRemainingNumberOfDrags() >= 20)
         {
             mMovesLeftXCompensation = movesLeft2DigitCompensation;
         }
-        else if (getRemainedNumberOfDrags() <= 19 && getRemainedNumberOfDrags() >= 10)
+        else if (getRemainingNumberOfDrags() <= 19 && getRemainingNumberOfDrags() >= 10)
         {
             mMovesLeftXCompensation = movesLeft1DigitCompensation + 0.17f;
         }
-        else if (getRemainedNumberOfDrags() <= 9)
+        else if (getRemainingNumberOfDrags() <= 9)
         {
             mMovesLeftXCompensation = movesLeft1DigitCompensation;
         }
@@ -335,7 +335,7 @@ public partial class StartEmptyScript : MonoBehaviour
 
         // The count is read again here, so it has to be the same value the branch above tested for
         // the offset to match the number drawn.
-        mMovesLeftCharacters = showMovesTextOnScreen(movesPosX + mMovesLeftXCompensation, movesPosY, getRemainedNumberOfDrags() + "", "right", true, movesLeftScale);
+        mMovesLeftCharacters = showMovesTextOnScreen(movesPosX + mMovesLeftXCompensation, movesPosY, getRemainingNumberOfDrags() + "", "right", true, movesLeftScale);
     }
 
     /// <summary>

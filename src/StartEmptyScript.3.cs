@@ -490,12 +490,12 @@ public partial class StartEmptyScript : MonoBehaviour {
 				drawGameScore();
 			}
 
-			if(mLastDragsLeft != getRemainedNumberOfDrags()) {
-				mLastDragsLeft = getRemainedNumberOfDrags();
+			if(mLastDragsLeft != getRemainingNumberOfDrags()) {
+				mLastDragsLeft = getRemainingNumberOfDrags();
 				drawHowManyAllowedMovesAreLeft();
 			}
 
-			if(getRemainedNumberOfDrags() > 0)
+			if(getRemainingNumberOfDrags() > 0)
 			{
 				if(mCountingDown)
 				{

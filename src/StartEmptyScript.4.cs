@@ -233,7 +233,7 @@ public partial class StartEmptyScript : MonoBehaviour
 		mNumberOfDrag--;
 	}
 	
-	private int getRemainedNumberOfDrags ()
+	private int getRemainingNumberOfDrags ()
 	{
 		return mNumberOfDrag;
 	}
