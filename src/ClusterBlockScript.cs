@@ -1755,7 +1755,7 @@ public class ClusterBlockScript : MonoBehaviour {
 		}
 		if(containsBlackHole())
 		{
-			getClusterColumnScript().getStartEmptyScript().createBlackHoleEightColumnExplosion(this);
+			getClusterColumnScript().getStartEmptyScript().createBlackHoleExplosion(this);
 		}
 		setCurrentState(STATE_SHOWING_EFFECT);
 		float timeToWait = getClusterColumnScript().getStartEmptyScript().getTimeToWaitForMatchingEffect();

@@ -475,7 +475,7 @@ public partial class StartEmptyScript : MonoBehaviour {
     if (cluster != null) {
       ClusterBlockScript clusterBlockScript = (ClusterBlockScript) cluster.GetComponent("ClusterBlockScript");
       if (clusterBlockScript != null && clusterBlockScript.getCurrentState() == ClusterBlockScript.STATE_AVAILABLE) {
-        createBlackHoleEightColumnExplosion(clusterBlockScript);
+        createBlackHoleExplosion(clusterBlockScript);
       }
     }
   }

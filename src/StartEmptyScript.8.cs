@@ -18,7 +18,7 @@ public partial class StartEmptyScript : MonoBehaviour
     /// rows just above and below plus the block itself in its own column. Every hit block shows the
     /// effect, but only blocks still available are counted, scored and started.
     /// </summary>
-    public void createBlackHoleEightColumnExplosion(ClusterBlockScript blackHoleCluster)
+    public void createBlackHoleExplosion(ClusterBlockScript blackHoleCluster)
     {
         var columnNum = blackHoleCluster.getClusterColumnScript().getColumnNumber();
         var rowNumber = blackHoleCluster.getRowNumber();
