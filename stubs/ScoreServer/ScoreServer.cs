@@ -54,8 +54,13 @@ public class ScoreServer
 			string reply = answer(context.Request.Url.AbsolutePath, context.Request.QueryString["name"], context.Request.QueryString["score"], context.Request.QueryString["hash"]);
 			context.Response.StatusCode = reply == null ? 404 : 200;
 			byte[] body = Encoding.UTF8.GetBytes(reply ?? "not found");
-			context.Response.OutputStream.Write(body, 0, body.Length);
-			context.Response.Close();
+			try {
+				context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+			}
+			catch (Exception) {
+				// the client has gone: its reply is dropped
+			}
 		}
 	}
 
